@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+using Steamworks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HighscoreTable : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void OnEnable()
+	{
+		this.LoadLeaderboard();
+	}
+
+	private void Update()
+	{
+	}
+
+	/// <summary>
+	/// Writes at most 10 rows, with the top three ranks in gold, silver and bronze. A non-empty
+	/// result is also saved as the cached text for this board.
+	/// </summary>
+	public void FillLeaderboard(List<SteamManagerDwarves.LeaderboardData> leaderboardData)
+	{
+		string text = "";
+		int num = 0;
+		foreach (SteamManagerDwarves.LeaderboardData leaderboardData2 in leaderboardData)
+		{
+			if (num == 0)
+			{
+				text += "<color=#c9b037>";
+			}
+			else if (num == 1)
+			{
+				text += "<color=#d7d7d7>";
+			}
+			else if (num == 2)
+			{
+				text += "<color=#ad8a56>";
+			}
+			text = string.Concat(new string[]
+			{
+				text,
+				leaderboardData2.rank.ToString(),
+				".<indent=80>",
+				leaderboardData2.username,
+				"<indent=350>",
+				leaderboardData2.score.ToString(),
+				"</indent></indent>\n"
+			});
+			if (num < 3)
+			{
+				text += "</color>";
+			}
+			num++;
+			if (num >= 10)
+			{
+				break;
+			}
+		}
+		if (text != "")
+		{
+			this.highscoreText.text = text;
+			SaveDataManager.Instance.SaveLeaderboard(this._leaderboardID, text);
+		}
+	}
+
+	public void GlobalButton()
+	{
+		this._mode = "global";
+		this.MarkButton();
+		SteamManagerDwarves.GetLeaderBoardData(this._leaderboardID, ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobal, 10);
+	}
+
+	public void LocalButton()
+	{
+		this._mode = "local";
+		this.MarkButton();
+		SteamManagerDwarves.GetLeaderBoardData(this._leaderboardID, ELeaderboardDataRequest.k_ELeaderboardDataRequestGlobalAroundUser, 10);
+	}
+
+	public void FriendsButton()
+	{
+		this._mode = "friends";
+		this.MarkButton();
+		SteamManagerDwarves.GetLeaderBoardData(this._leaderboardID, ELeaderboardDataRequest.k_ELeaderboardDataRequestFriends, 10);
+	}
+
+	private void MarkButton()
+	{
+		this.buttonGlobalText.color = Color.white;
+		this.buttonLocalText.color = Color.white;
+		this.buttonFriendsText.color = Color.white;
+		string mode = this._mode;
+		if (mode == "global")
+		{
+			this.buttonGlobalText.color = Color.green;
+			return;
+		}
+		if (mode == "local")
+		{
+			this.buttonLocalText.color = Color.green;
+			return;
+		}
+		if (!(mode == "friends"))
+		{
+			return;
+		}
+		this.buttonFriendsText.color = Color.green;
+	}
+
+	/// <summary>
+	/// Cycles through the four boards in titles, ids 0 to 3, wrapping around at both ends.
+	/// </summary>
+	public void NextButton()
+	{
+		this._leaderboardID++;
+		if (this._leaderboardID > 3)
+		{
+			this._leaderboardID = 0;
+		}
+		this.LoadLeaderboard();
+	}
+
+	public void PrevButton()
+	{
+		this._leaderboardID--;
+		if (this._leaderboardID < 0)
+		{
+			this._leaderboardID = 3;
+		}
+		this.LoadLeaderboard();
+	}
+
+	/// <summary>
+	/// Shows the saved text at once, then asks again for the current mode; FillLeaderboard replaces
+	/// the text when data arrives.
+	/// </summary>
+	public void LoadLeaderboard()
+	{
+		this.highscoreTitle.text = LocalizationManager.Instance.GetLocalizedString("Main Menu", this.titles[this._leaderboardID]);
+		this.highscoreText.text = SaveDataManager.Instance.LoadLeaderboard(this._leaderboardID);
+		string mode = this._mode;
+		if (mode == "global")
+		{
+			this.GlobalButton();
+			return;
+		}
+		if (mode == "local")
+		{
+			this.LocalButton();
+			return;
+		}
+		if (!(mode == "friends"))
+		{
+			return;
+		}
+		this.FriendsButton();
+	}
+
+	public int GetLeaderboardID()
+	{
+		return this._leaderboardID;
+	}
+
+	public TMP_Text highscoreText;
+
+	public TMP_Text highscoreTitle;
+
+	public TMP_Text buttonGlobalText;
+
+	public TMP_Text buttonLocalText;
+
+	public TMP_Text buttonFriendsText;
+
+	private int _leaderboardID;
+
+	private string _mode = "global";
+
+	private List<string> titles = new List<string>
+	{
+		"Greatest Clan Leaders",
+		"Greatest Clan Leaders - Dishonored",
+		"Glorious Clan Leaders",
+		"Glorious Clan Leaders - Dishonored"
+	};
+}

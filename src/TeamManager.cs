@@ -1,0 +1,681 @@
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Holds one side of the battle, player or enemy; BattleManager is given one manager per side and
+/// this class reports deaths, health and targets for that side.
+/// </summary>
+public class TeamManager : MonoBehaviour
+{
+	private void Start()
+	{
+		this.totalBounty = 0;
+		this.allMembersReady = false;
+		BattleManager.Instance.SetManager(this, this.IsPlayer);
+		if (this.IsPlayer)
+		{
+			this.skillTreeEffects = new SkillTreeEffects();
+			if (MainManager.Instance.activeFormation == MainManager.ActiveFormation.StrengthInNumbers)
+			{
+				// The centroid is only tracked for the StrengthInNumbers formation, refreshed
+				// every half second instead of every frame.
+				this._timerCentroid = Time.time + 0.5f;
+				this._updateCentroid = true;
+			}
+		}
+	}
+
+	private void Update()
+	{
+		if (this._battleOver)
+		{
+			// After the last member dies the end of battle waits _gameoverDelay seconds so the
+			// final deaths and the audio fade can play out.
+			if (Time.time > this._gameoverTime)
+			{
+				BattleManager.Instance.BattleOver();
+			}
+		}
+		if (this._updateCentroid && Time.time > this._timerCentroid)
+		{
+			this.UpdateTeamCentroid();
+			this._timerCentroid = Time.time + 0.5f;
+		}
+	}
+
+	/// <summary>
+	/// Average x position of the living members. With every member dead the count is zero and the
+	/// result is NaN, so callers should not rely on it then.
+	/// </summary>
+	private void UpdateTeamCentroid()
+	{
+		float num = 0f;
+		int num2 = 0;
+		for (int i = 0; i < this.teamMembersCombat.Count; i++)
+		{
+			if (!this.teamMembersCombat[i].dwarfStats.isDead)
+			{
+				num2++;
+				num += this.teamMembersCombat[i].transform.position.x;
+			}
+		}
+		this._teamCentroid = num / (float)num2;
+	}
+
+	public float GetTeamCentroid()
+	{
+		return this._teamCentroid;
+	}
+
+	public void ShakeCamera(float duration, float magnitude)
+	{
+		this.cameraRunner.ShakeCamera(duration, magnitude);
+	}
+
+	public Dictionary<int, Dictionary<string, int>> GetBattleStats()
+	{
+		Dictionary<int, Dictionary<string, int>> dictionary = new Dictionary<int, Dictionary<string, int>>();
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
+			CombatStats.BattleStats battleStats = dwarfCombat.combatStats.battleStats;
+			// Each total is the sum of its four parts, each truncated to int before adding; for
+			// example 10.7 and 5.6 give 15, not 16.
+			int num = (int)battleStats.damageAutoAttack + (int)battleStats.damageUltimate + (int)battleStats.damageDoT + (int)battleStats.damageReflected;
+			int num2 = (int)battleStats.defenseTaken + (int)battleStats.defenseReduction + (int)battleStats.defenseDodged + (int)battleStats.defenseBlocked;
+			int num3 = (int)battleStats.supportHealAutoAttack + (int)battleStats.supportHealUltimate + (int)battleStats.supportShield + (int)battleStats.supportRegeneration;
+			dictionary[dwarfStats.id] = new Dictionary<string, int>
+			{
+				{
+					"kills",
+					battleStats.killCount
+				},
+				{
+					"damageDealt",
+					num
+				},
+				{
+					"damageReceived",
+					num2
+				},
+				{
+					"healDone",
+					num3
+				},
+				{
+					"damageAutoAttack",
+					(int)battleStats.damageAutoAttack
+				},
+				{
+					"damageUltimate",
+					(int)battleStats.damageUltimate
+				},
+				{
+					"damageDoT",
+					(int)battleStats.damageDoT
+				},
+				{
+					"damageReflected",
+					(int)battleStats.damageReflected
+				},
+				{
+					"defenseTaken",
+					(int)battleStats.defenseTaken
+				},
+				{
+					"defenseReduction",
+					(int)battleStats.defenseReduction
+				},
+				{
+					"defenseDodged",
+					(int)battleStats.defenseDodged
+				},
+				{
+					"defenseBlocked",
+					(int)battleStats.defenseBlocked
+				},
+				{
+					"supportHealAutoAttack",
+					(int)battleStats.supportHealAutoAttack
+				},
+				{
+					"supportHealUltimate",
+					(int)battleStats.supportHealUltimate
+				},
+				{
+					"supportShield",
+					(int)battleStats.supportShield
+				},
+				{
+					"supportRegeneration",
+					(int)battleStats.supportRegeneration
+				}
+			};
+			// Each special item used adds a key with value 1 beside the fixed stat keys; an item
+			// whose name matches a stat key, or that appears twice in the list, would make Add
+			// throw.
+			foreach (string text in dwarfStats.specialItemsUsed)
+			{
+				Debug.Log("Special Item used: " + text);
+				dictionary[dwarfStats.id].Add(text, 1);
+			}
+		}
+		return dictionary;
+	}
+
+	public void SignalNewMember(DwarfCombat dwarfCombat)
+	{
+		this._numMembers++;
+		this.teamMembersCombat.Add(dwarfCombat);
+		this.totalHealth += (int)dwarfCombat.dwarfStats.getMaxHealth();
+		if (this.IsPlayer && this._numMembers == MainManager.Instance.playerDwarfs.Count)
+		{
+			this.allMembersReady = true;
+			this.aliveCounter.text = this._numMembers.ToString();
+			this.UpdateTeamCentroid();
+		}
+		int count = MainManager.Instance.enemyOrcs.Count;
+		int count2 = MainManager.Instance.enemyTrolls.Count;
+		int count3 = MainManager.Instance.enemyDragons.Count;
+		int num = count + count2 + count3;
+		if (!this.IsPlayer && this._numMembers == num)
+		{
+			this.allMembersReady = true;
+			this.aliveCounter.text = this._numMembers.ToString();
+		}
+	}
+
+	public float GetCurrentTeamHealth()
+	{
+		float num = 0f;
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			num += dwarfCombat.dwarfStats.getCurrentHealth();
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// Fraction of the starting health still left. totalHealth is zero until a member registers,
+	/// and then this divides by zero.
+	/// </summary>
+	public float GetCurrentTeamHealthPerc()
+	{
+		return this.GetCurrentTeamHealth() / (float)this.totalHealth;
+	}
+
+	public void HealingRain(DwarfCombat healerDwarf)
+	{
+		// The flag records that no ally was burning, so the first target was simply the weakest
+		// ally.
+		bool flag = false;
+		DwarfCombat dwarfCombat = this.FindLowestHealthAlly(true, false);
+		if (dwarfCombat == null)
+		{
+			flag = true;
+			dwarfCombat = this.FindLowestHealthAlly(false, false);
+		}
+		dwarfCombat.HealingRain(healerDwarf);
+		// The second heal again prefers a burning ally. If none is burning and the first target
+		// was the weakest overall, the next-weakest is used instead so the same ally is not healed
+		// twice.
+		DwarfCombat dwarfCombat2 = this.FindLowestHealthAlly(true, false);
+		if (dwarfCombat2 == null)
+		{
+			if (flag)
+			{
+				dwarfCombat2 = this.FindSecondLowestHealthAlly(dwarfCombat);
+			}
+			else
+			{
+				dwarfCombat2 = this.FindLowestHealthAlly(false, false);
+			}
+		}
+		if (dwarfCombat2 != null)
+		{
+			dwarfCombat2.HealingRain(healerDwarf);
+		}
+	}
+
+	public void Stossgebet(DwarfCombat healerDwarf)
+	{
+		DwarfCombat dwarfCombat = this.FindLowestHealthAlly(false, false);
+		DwarfStats dwarfStats = healerDwarf.dwarfStats;
+		// The announcement only appears on the player side and only when the target is below 25%
+		// health; the health shown is taken before the heal.
+		if (this.IsPlayer && dwarfCombat.dwarfStats.getHealthPerc() < 0.25f)
+		{
+			int num = (int)dwarfCombat.dwarfStats.getCurrentHealth();
+			int index = UnityEngine.Random.Range(0, DwarfDatabase.HealingMessages.Count);
+			this.ArchAngelFigurine(healerDwarf);
+			BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.HealingMessages[index], dwarfStats.dwarfName, dwarfCombat.dwarfStats.dwarfName, num), Color.green, 0);
+		}
+		dwarfCombat.Stossgebet(healerDwarf);
+	}
+
+	public void HealAll(DwarfCombat healerDwarf, float amount)
+	{
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			if (!dwarfCombat.dwarfStats.isDead)
+			{
+				dwarfCombat.ReceiveHealing(amount, false, healerDwarf, "ultimate");
+			}
+		}
+	}
+
+	private void ArchAngelFigurine(DwarfCombat healerDwarf)
+	{
+		if (healerDwarf.dwarfStats.specialItems.Contains("Archangel Figurine") && !healerDwarf.dwarfStats.specialItemsUsed.Contains("Archangel Figurine"))
+		{
+			healerDwarf.dwarfStats.specialItemsUsed.Add("Archangel Figurine");
+		}
+	}
+
+	public void SignalLowHealth(DwarfCombat lowHealthDwarf)
+	{
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			if (!dwarfCombat.dwarfStats.isDead)
+			{
+				// Only the first living Last Prayer holder whose LastPrayer() returns true acts,
+				// and the loop stops after it. The heal is the missing amount, so the target ends
+				// at full health.
+				if (dwarfCombat.dwarfStats.ultimate == "Last Prayer")
+				{
+					if (dwarfCombat.LastPrayer())
+					{
+						float num = lowHealthDwarf.dwarfStats.getMaxHealth() - lowHealthDwarf.dwarfStats.getCurrentHealth();
+						lowHealthDwarf.statusHandler.RemoveAllDebuffs();
+						lowHealthDwarf.ReceiveHealing(num, false, dwarfCombat, "ultimate");
+						lowHealthDwarf.Flash(Color.green);
+						Vector2 position = lowHealthDwarf.transform.position;
+						GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/SpecialEffect") as GameObject, position, Quaternion.identity);
+						SpecialEffectBehavior component = gameObject.GetComponent<SpecialEffectBehavior>();
+						component.transform.parent = lowHealthDwarf.transform;
+						component.specialEffectName = "last_prayer";
+						component.fadeTime = 1.2f;
+						// Enemy effects are mirrored because the enemy faces the other way.
+						if (!this.IsPlayer)
+						{
+							component.GetComponent<SpriteRenderer>().flipX = true;
+						}
+						int index = UnityEngine.Random.Range(0, DwarfDatabase.LastPrayerMessages.Count);
+						this.ArchAngelFigurine(dwarfCombat);
+						BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.LastPrayerMessages[index], lowHealthDwarf.dwarfStats.dwarfName), Color.green, 0);
+						break;
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// The player's front is the largest x and the enemy's the smallest, so the starting bound is
+	/// -100000 or +100000. With grounded set and no grounded member found, the search is repeated
+	/// over all members.
+	/// </summary>
+	public DwarfCombat FindFrontline(bool grounded)
+	{
+		DwarfCombat result = null;
+		float num = 100000f;
+		if (this.IsPlayer)
+		{
+			num *= -1f;
+		}
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			if (!dwarfCombat.dwarfStats.isDead)
+			{
+				if (this.IsPlayer)
+				{
+					if ((!grounded || dwarfCombat.IsGrounded()) && dwarfCombat.transform.position.x > num)
+					{
+						num = dwarfCombat.transform.position.x;
+						result = dwarfCombat;
+					}
+				}
+				else if (!grounded || dwarfCombat.IsGrounded())
+				{
+					if (dwarfCombat.transform.position.x < num)
+					{
+						num = dwarfCombat.transform.position.x;
+						result = dwarfCombat;
+					}
+				}
+			}
+		}
+		if (result == null && grounded)
+		{
+			result = this.FindFrontline(false);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// The mirror of FindFrontline: the smallest x for the player and the largest for the enemy.
+	/// </summary>
+	public DwarfCombat FindBackline(bool grounded)
+	{
+		DwarfCombat result = null;
+		float num = -100000f;
+		if (this.IsPlayer)
+		{
+			num *= -1f;
+		}
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			if (!dwarfCombat.dwarfStats.isDead)
+			{
+				if (this.IsPlayer)
+				{
+					if ((!grounded || dwarfCombat.IsGrounded()) && dwarfCombat.transform.position.x < num)
+					{
+						num = dwarfCombat.transform.position.x;
+						result = dwarfCombat;
+					}
+				}
+				else if (!grounded || dwarfCombat.IsGrounded())
+				{
+					if (dwarfCombat.transform.position.x > num)
+					{
+						num = dwarfCombat.transform.position.x;
+						result = dwarfCombat;
+					}
+				}
+			}
+		}
+		if (result == null && grounded)
+		{
+			result = this.FindBackline(false);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Starting at 1.01 lets an ally at full health (1.0) still be chosen. With burn set only
+	/// burning allies count; with ranged set only ranged ones. Returns null if none qualify.
+	/// </summary>
+	public DwarfCombat FindLowestHealthAlly(bool burn, bool ranged = false)
+	{
+		float num = 1.01f;
+		DwarfCombat result = null;
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
+			bool flag = dwarfCombat.statusHandler.HasDebuff(StatusHandler.Debuff.Burning);
+			// The non-short-circuit | means a burning check is also made for allies that are dead.
+			if (!dwarfStats.isDead && !burn | flag)
+			{
+				if (!ranged || dwarfCombat.IsRanged())
+				{
+					if (dwarfStats.getHealthPerc() < num)
+					{
+						num = dwarfStats.getHealthPerc();
+						result = dwarfCombat;
+					}
+				}
+			}
+		}
+		return result;
+	}
+
+	public List<DwarfCombat> FindAlliesWithDebuff(StatusHandler.Debuff debuff)
+	{
+		List<DwarfCombat> list = new List<DwarfCombat>();
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			if (dwarfCombat.statusHandler.HasDebuff(debuff))
+			{
+				list.Add(dwarfCombat);
+			}
+		}
+		return list;
+	}
+
+	public DwarfCombat FindLowestMaxHealthAlly(bool shielded = false)
+	{
+		float num = 100000f;
+		DwarfCombat result = null;
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
+			bool flag = dwarfCombat.statusHandler.HasBuff(StatusHandler.Buff.Shield);
+			if (!dwarfStats.isDead)
+			{
+				if (!shielded || !flag)
+				{
+					if (dwarfStats.getMaxHealth() < num)
+					{
+						num = dwarfStats.getMaxHealth();
+						result = dwarfCombat;
+					}
+				}
+			}
+		}
+		return result;
+	}
+
+	public DwarfCombat FindThunderTarget()
+	{
+		float num = 1.01f;
+		DwarfCombat dwarfCombat = null;
+		foreach (DwarfCombat dwarfCombat2 in this.teamMembersCombat)
+		{
+			DwarfStats dwarfStats = dwarfCombat2.dwarfStats;
+			if (!dwarfStats.isDead && dwarfCombat2.dwarfStats.specialItems.Contains("Lightning Rod") && dwarfStats.getHealthPerc() < num)
+			{
+				num = dwarfStats.getHealthPerc();
+				dwarfCombat = dwarfCombat2;
+			}
+		}
+		if (dwarfCombat != null)
+		{
+			return dwarfCombat;
+		}
+		// With no living Lightning Rod holder, the weakest ranged ally is used, then the weakest
+		// of all.
+		dwarfCombat = this.FindLowestHealthAlly(false, true);
+		if (dwarfCombat == null)
+		{
+			dwarfCombat = this.FindLowestHealthAlly(false, false);
+		}
+		return dwarfCombat;
+	}
+
+	public DwarfCombat FindSecondLowestHealthAlly(DwarfCombat lowestAlly)
+	{
+		float num = 1.01f;
+		DwarfCombat result = null;
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			if (!(dwarfCombat == lowestAlly))
+			{
+				DwarfStats dwarfStats = dwarfCombat.dwarfStats;
+				if (!dwarfStats.isDead)
+				{
+					if (dwarfStats.getHealthPerc() < num)
+					{
+						num = dwarfStats.getHealthPerc();
+						result = dwarfCombat;
+					}
+				}
+			}
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Chooses randomly among living allies within 3.5 units in x of the caster. If lightningRod is
+	/// set and any living rod holder exists, the choice is made among rod holders only, at any
+	/// range.
+	/// </summary>
+	public DwarfCombat FindThunderstormTarget(DwarfCombat caster, bool ranged = false, bool lightningRod = false)
+	{
+		List<int> list = new List<int>();
+		List<int> list2 = new List<int>();
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
+			if (lightningRod && !dwarfStats.isDead && dwarfCombat.dwarfStats.specialItems.Contains("Lightning Rod"))
+			{
+				list2.Add(dwarfStats.id);
+			}
+			if (!dwarfStats.isDead)
+			{
+				if (!ranged || dwarfCombat.IsRanged())
+				{
+					if (Mathf.Abs(dwarfCombat.transform.position.x - caster.transform.position.x) <= 3.5f)
+					{
+						list.Add(dwarfStats.id);
+					}
+				}
+			}
+		}
+		if (lightningRod && list2.Count > 0)
+		{
+			list = list2;
+		}
+		if (list.Count == 0)
+		{
+			return null;
+		}
+		int index = UnityEngine.Random.Range(0, list.Count);
+		int randID = list[index];
+		// Ids stand in for members; if two members shared an id, Find would always return the
+		// first.
+		return this.teamMembersCombat.Find((DwarfCombat member) => member.dwarfStats.id == randID);
+	}
+
+	/// <summary>
+	/// Chooses randomly within 5 units in x, preferring allies that are not yet burning.
+	/// </summary>
+	public DwarfCombat FindEmberTarget(DwarfCombat caster)
+	{
+		List<int> list = new List<int>();
+		List<int> list2 = new List<int>();
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
+			if (!dwarfStats.isDead)
+			{
+				if (Mathf.Abs(dwarfCombat.transform.position.x - caster.transform.position.x) <= 5f)
+				{
+					list.Add(dwarfStats.id);
+					if (!dwarfCombat.statusHandler.HasDebuff(StatusHandler.Debuff.Burning))
+					{
+						list2.Add(dwarfStats.id);
+					}
+				}
+			}
+		}
+		if (list.Count == 0)
+		{
+			return null;
+		}
+		if (list2.Count > 0)
+		{
+			list = list2;
+		}
+		int index = UnityEngine.Random.Range(0, list.Count);
+		int randID = list[index];
+		return this.teamMembersCombat.Find((DwarfCombat member) => member.dwarfStats.id == randID);
+	}
+
+	public DwarfCombat FindRandomTarget(DwarfCombat caster)
+	{
+		List<int> list = new List<int>();
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
+		{
+			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
+			if (!dwarfStats.isDead)
+			{
+				if (Mathf.Abs(dwarfCombat.transform.position.x - caster.transform.position.x) <= 8f)
+				{
+					list.Add(dwarfStats.id);
+				}
+			}
+		}
+		if (list.Count == 0)
+		{
+			return null;
+		}
+		int index = UnityEngine.Random.Range(0, list.Count);
+		int randID = list[index];
+		return this.teamMembersCombat.Find((DwarfCombat member) => member.dwarfStats.id == randID);
+	}
+
+	/// <summary>
+	/// The caller is the dead member's team. A player loss triggers bullet time and a death
+	/// message; an enemy loss adds bounty and announces a spree once the killer has 3 or more
+	/// kills.
+	/// </summary>
+	public void SignalDeath(DwarfCombat defenderCombat, DwarfCombat attackerCombat)
+	{
+		this._numMembers--;
+		this.aliveCounter.text = this._numMembers.ToString();
+		DwarfStats dwarfStats = defenderCombat.dwarfStats;
+		DwarfStats dwarfStats2 = attackerCombat.dwarfStats;
+		attackerCombat.combatStats.battleStats.killCount++;
+		int killCount = attackerCombat.combatStats.battleStats.killCount;
+		if (this.IsPlayer)
+		{
+			MainManager.Instance.SetPlayerDwarfHasFallen(dwarfStats.id);
+			int index = UnityEngine.Random.Range(0, DwarfDatabase.DwarfHasFallenMessages.Count);
+			BattleManager.Instance.BulletTime(0.25f);
+			BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.DwarfHasFallenMessages[index], dwarfStats.dwarfName), Color.red, 10);
+		}
+		else
+		{
+			this.totalBounty += dwarfStats.bounty;
+			if (killCount >= 3)
+			{
+				int index2 = UnityEngine.Random.Range(0, DwarfDatabase.KillingSpreeMessages.Count);
+				BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.KillingSpreeMessages[index2], dwarfStats2.dwarfName, killCount), Color.white, 0);
+			}
+		}
+		if (this._numMembers == 0)
+		{
+			this._gameoverTime = Time.time + this._gameoverDelay;
+			this._battleOver = true;
+			if (!this.IsPlayer)
+			{
+				// Only the enemy team dying calls Victory; both sides still schedule BattleOver.
+				BattleManager.Instance.Victory();
+			}
+			SoundManager.Instance.FadeAudio(this._gameoverDelay, 0f);
+		}
+	}
+
+	public CameraRunner cameraRunner;
+
+	public SkillTreeEffects skillTreeEffects;
+
+	public TMP_Text aliveCounter;
+
+	public bool IsPlayer = true;
+
+	public List<DwarfCombat> teamMembersCombat = new List<DwarfCombat>();
+
+	public int totalBounty;
+
+	public int totalHealth;
+
+	public bool allMembersReady;
+
+	private int _numMembers;
+
+	private float _gameoverTime;
+
+	private bool _battleOver;
+
+	private float _gameoverDelay = 4f;
+
+	private float _teamCentroid;
+
+	private float _timerCentroid;
+
+	private bool _updateCentroid;
+}
