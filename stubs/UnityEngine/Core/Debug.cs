@@ -1,0 +1,13 @@
+// Stand-in for the engine's Debug: log lines go to standard output.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogWarning(object message) => Console.WriteLine(message);
+        public static void LogError(object message) => Console.WriteLine(message);
+        internal static void LogException(Exception exception) => Console.WriteLine(exception);
+    }
+}
