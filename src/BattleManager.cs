@@ -104,7 +104,7 @@ public class BattleManager : MonoBehaviour
 		{
 			snowParticleSystem.gameObject.SetActive(true);
 		}
-		if (MainManager.Instance.GetBiome() == MainManager.Biome.Plains)
+		if (MainManager.Instance.GetBiome() == MainManager.Biome.Forest)
 		{
 			leafParticleSystem.gameObject.SetActive(true);
 		}

@@ -233,7 +233,7 @@ public class BodyAnimation : MonoBehaviour {
 	 * targetTime ending (from start) of the animation
 	 * resetRotation if set to false arms won't return to default position
 	 */
-	public void RotateArms(float targetAngle, float targetTime, bool resetRotation) {
+	public void RotateArms(float targetAngle, float targetTime, bool resetRotation = false) {
 		_targetTime = targetTime;
 		_targetAngle = targetAngle;
 		// Only one motion runs at a time: a new call overwrites the running target and restart

@@ -48,9 +48,9 @@ public class ButtonsInventory : MonoBehaviour
         {
             MainManager.Instance.battleChosen = false;
 
-            if (MainManager.Instance.battleType != MainManager.BattleType.Normal)
+            if (MainManager.Instance.battleType != MainManager.BattleType.Orc)
             {
-                // Battles of any type other than Normal add 5 retreat charges.
+                // Battles of any type other than Orc add 5 retreat charges.
                 MainManager.Instance.IncreaseRetreatCharges(5);
             }
 

@@ -133,7 +133,7 @@ public class DragonCombat : DwarfCombat
 	{
 		// Only non-magic hits are bounced, and only while scales are up. The attacker takes the
 		// hit itself with the knockback direction flipped, and the dragon takes no damage.
-		if (_mirrorScaleTimer > 0 && attackEffects.damageType != DwarfCombat.DamageType.MAGIC)
+		if (_mirrorScaleTimer > 0 && attackEffects.damageType == DamageAndEffectContainer.DamageType.Normal)
 		{
             attackEffects.impactForce.x *= -1;
 			attackEffects.attacker.ReceiveDamage(attackEffects);

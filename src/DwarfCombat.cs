@@ -466,8 +466,8 @@ public class DwarfCombat : MonoBehaviour
         DamageAndEffectContainer container = projectile_script.GetDamageAndEffects();
         // The critical roll is made on impact, using the attacker's current stats.
         container.crit = container.attacker.combatStats.IsCriticalHit();
-        if (projectile_script.projectileType == Projectile.ProjectileType.Ordinary) {
-            // An Ordinary projectile hitting a Shield buff still deals damage through
+        if (projectile_script.projectileType == Projectile.ProjectileType.Arrow) {
+            // An Arrow projectile hitting a Shield buff still deals damage through
             // ReceiveDamage, but it skips the hit animation, the arrow attachment and the
             // on-attack effects.
             if (statusHandler.HasBuff(StatusHandler.Buff.Shield)) {
@@ -731,7 +731,7 @@ public class DwarfCombat : MonoBehaviour
         }
     }
 
-    public void ReceiveHealing(float amount, bool isCrit, DwarfCombat healerCombat, string source) {
+    public void ReceiveHealing(float amount, bool isCrit, DwarfCombat healerCombat, string source = "") {
         // Once sudden death has started, all healing is blocked.
         if (suddenDeath) {
             return;

@@ -226,7 +226,7 @@ public class DwarfStats : MonoBehaviour {
 
     private void CheckSkillTreeSecondaryStats() {
         // advanced warfare check
-        int archerAdvancedWarfare = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.AdvancedWarfare)[0];
+        int archerAdvancedWarfare = (int)SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.AdvancedWarfare)[0];
         if(archerAdvancedWarfare > 0) {
             // archer / cannoneer
             if(profession == "Archer" || profession == "Cannoneer") {

@@ -56,7 +56,7 @@ public class GrenadeBehaviour : Projectile
             _activePS = poisonPS;
             _attackEffects.damageType = DamageAndEffectContainer.DamageType.Normal;
             // Poison debuff values as passed to the status handler: 1 and 10.
-            _attackEffects.debuffs.Add(StatusHandler.Debuff.Poison_Damage, new List<float> { 1f, 10f});
+            _attackEffects.debuffs.Add(StatusHandler.Debuff.Poisoned, new List<float> { 1f, 10f});
         }
     }
 

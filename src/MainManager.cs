@@ -34,6 +34,7 @@ public class MainManager : MonoBehaviour
     public float lastBattleTime;
 
     public enum BattleType { Orc, RaidTroll, RaidDragon }
+    public enum Scenes { MAP = 3, SKILLTREE = 5, SAVE_SLOT = 9 }
     private List<string> _romanNumbers = new List<string>()
     {
         "II", "III", "IV", "V", "VI", "VII", "VIII", "IX", "X", "XI"
@@ -132,7 +133,7 @@ public class MainManager : MonoBehaviour
         _retreatCharges = -1;
     }
 
-    public enum Biome { Forest, MountainPass, Cave, Glacier }
+    public enum Biome { Forest, MountainPass, Cave, Glacier, Marketplace }
 
     public Biome GetBiome()
     {

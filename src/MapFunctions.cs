@@ -150,6 +150,19 @@ public class MapFunctions : MonoBehaviour
         SceneControlManager.Instance.UnloadAndLoadScene(_currentBuildIndex, 8);
     }
 
+    public void ButtonRaid()
+    {
+        // The raid hall has no default entry; it exists once a save unlocks it.
+        if (!unlockedHalls.ContainsKey("raid"))
+        {
+            return;
+        }
+
+        // The raid screen goes back straight to the map, so no history is kept.
+        SceneControlManager.Instance.UnloadAndLoadScene(_currentBuildIndex, 7);
+        SceneControlManager.Instance.ResetIDs();
+    }
+
     private void OnEnable()
     {
         GetComponent<ObjectFadeInOutAnimations>().PanelFadeIn();

@@ -286,7 +286,7 @@ public class MeleeCombat : ScriptableObject
                 attackEffects.dmg = attackEffects.dmg * (1f + _combatStats.battleStats.killCount *0.25f);
                 // The list holds two values for the debuff; the second is noted as max strength
                 // 20.
-                attackEffects.debuffs.Add(StatusHandler.Debuff.Executed, new System.Collections.Generic.List<float>() { 1f, 20f }); // 20 is max Strength for executed
+                attackEffects.debuffs.Add(StatusHandler.Debuff.Bleeding, new System.Collections.Generic.List<float>() { 1f, 20f }); // 20 is max Strength for executed
                 ExecuteEffect();
                 break;
             case "Harvest":
@@ -473,7 +473,7 @@ public class MeleeCombat : ScriptableObject
     void UseStormBite(DamageAndEffectContainer attackEffects, float radius, float delay, string specialEffectString = "none")
     {
         _dwarfCombat.ShakeCamera(0.2f, 0.08f);
-        attackEffects.debuffs.Add(StatusHandler.Debuff.Freeze, new System.Collections.Generic.List<float>() { 1f, 5f });
+        attackEffects.debuffs.Add(StatusHandler.Debuff.Frozen, new System.Collections.Generic.List<float>() { 1f, 5f });
 
         // Assumes the dragon body animation type. Damage area still centres on the dwarf, while
         // the effect shows at the head.

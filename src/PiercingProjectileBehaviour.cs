@@ -31,7 +31,7 @@ public class PiercingProjectileBehaviour : Projectile
             _attackEffects.dmg = combatOrigin.combatStats.GetUltimateAmount();
             _attackEffects.attacker = combatOrigin;
             _attackEffects.damageType = DamageAndEffectContainer.DamageType.Fire;
-            _attackEffects.debuffs.Add(StatusHandler.Debuff.Burn_Damage, new List<float> { 0.5f, 10f });
+            _attackEffects.debuffs.Add(StatusHandler.Debuff.Burning, new List<float> { 0.5f, 10f });
         }
     }
 

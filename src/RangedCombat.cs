@@ -712,7 +712,7 @@ public class RangedCombat : ScriptableObject
         container.crit = _combatStats.IsCriticalHit();
         container.damageType = DamageAndEffectContainer.DamageType.Thunder;
         container.attacker = _dwarfCombat;
-        container.debuffs.Add(StatusHandler.Debuff.Stun, new List<float> { 0.1f, 5f });
+        container.debuffs.Add(StatusHandler.Debuff.Shocked, new List<float> { 0.1f, 5f });
         container.impactForce = force;
 
         _dwarfCombat.teamManager.skillTreeEffects?.AddRangedAttackEffects(container);
@@ -889,7 +889,7 @@ public class RangedCombat : ScriptableObject
         container.crit = _combatStats.IsCriticalHit();
         container.damageType = DamageAndEffectContainer.DamageType.Ice;
         container.attacker = _dwarfCombat;
-        container.debuffs.Add(StatusHandler.Debuff.Slowed, new List<float> {0.1f,2.5f} );
+        container.debuffs.Add(StatusHandler.Debuff.Frozen, new List<float> {0.1f,2.5f} );
         container.impactForce = force;
 
         _dwarfCombat.teamManager.skillTreeEffects?.AddRangedAttackEffects(container);
@@ -992,7 +992,7 @@ public class RangedCombat : ScriptableObject
                         container.crit = _combatStats.IsCriticalHit();
                         container.damageType = DamageAndEffectContainer.DamageType.Ice;
                         container.attacker = _dwarfCombat;
-                        container.debuffs.Add(StatusHandler.Debuff.Slowed, new List<float> { 0.1f, 2.5f });
+                        container.debuffs.Add(StatusHandler.Debuff.Frozen, new List<float> { 0.1f, 2.5f });
                         container.impactForce = force;
 
                         _dwarfCombat.teamManager.skillTreeEffects?.AddRangedAttackEffects(container);
@@ -1382,7 +1382,7 @@ public class RangedCombat : ScriptableObject
             container.dmg = _combatStats.GetUltimateAmount() * target.statusHandler.debuffs[StatusHandler.Debuff.Fear].numStacks;
             container.damageType = DamageAndEffectContainer.DamageType.Dark;
             container.attacker = _dwarfCombat;
-            container.debuffs.Add(StatusHandler.Debuff.Confused, new List<float> { 1f, 10f});
+            container.debuffs.Add(StatusHandler.Debuff.Fear, new List<float> { 1f, 10f});
 
             _dwarfCombat.teamManager.skillTreeEffects?.AddRangedAttackEffects(container);
             target.ReceiveDamage(container, true, true);

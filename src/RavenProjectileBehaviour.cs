@@ -46,7 +46,7 @@ public class RavenProjectileBehaviour : Projectile
 			_attackEffects.dmg = combatOrigin.combatStats.GetBaseAttackAmount();
 			_attackEffects.attacker = combatOrigin;
 			_attackEffects.damageType = DamageAndEffectContainer.DamageType.Dark;
-			_attackEffects.debuffs.Add(StatusHandler.Debuff.Confusion, new List<float> { 1f, 10f });
+			_attackEffects.debuffs.Add(StatusHandler.Debuff.Fear, new List<float> { 1f, 10f });
 		}
 	}
 

@@ -86,7 +86,7 @@ public class RerollButton : MonoBehaviour
         return false;
     }
 
-    private void ReduceGoldAndReroll()
+    public void ReduceGoldAndReroll()
     {
         
         // Gold is only taken if at least one card can be rerolled; then every card is rerolled. If

@@ -135,7 +135,7 @@ public class SaveSlot : MonoBehaviour
         if (_gameData.level <= 1)
             SkillTreeManager.Instance.canReset = true;
         // Opens the skill tree over this scene, passing the save-slot scene to unload.
-        SceneControlManager.Instance.UnloadAndLoadScene((int)MainManager.Scenes.SKILLTREE, (int)MainManager.Scenes.SAVE_SLOT);
+        SceneControlManager.Instance.UnloadAndLoadScene((int)MainManager.Scenes.SAVE_SLOT, (int)MainManager.Scenes.SKILLTREE);
     }
 
     public void ModeButton()
@@ -173,7 +173,7 @@ public class SaveSlot : MonoBehaviour
         SkillTreeManager.Instance.Init(slotID);
 
         SaveDataManager.Instance.RestoreGameStateFromGameData(_gameData);
-        SaveDataManager.Instance.SaveHighscores(saveRawData: false);
+        SaveDataManager.Instance.SaveHighscores(false);
         SaveDataManager.Instance.Reset(MainManager.Instance.saveSlotID);
 
         // Start runs again to reload the cleared slot and redraw its texts.

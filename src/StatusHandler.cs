@@ -171,7 +171,7 @@ public class StatusHandler : ScriptableObject {
     /// Dead targets and Immune targets ignore every debuff, and the immunity items return before
     /// any timer changes.
     /// </summary>
-    public void ApplyDebuff(StatusHandler.Debuff effect, float duration, DwarfCombat debuffOrigin) {
+    public void ApplyDebuff(StatusHandler.Debuff effect, float duration, DwarfCombat debuffOrigin = null) {
         if (_dwarfCombat.dwarfStats.isDead) {
             return;
         }

@@ -43,7 +43,7 @@ public class StraightProjectileBehaviour : Projectile
 			_attackEffects.dmg = combatOrigin.combatStats.GetBaseAttackAmount();
 			_attackEffects.attacker = combatOrigin;
 			_attackEffects.damageType = DamageAndEffectContainer.DamageType.Fire;
-			_attackEffects.debuffs.Add(StatusHandler.Debuff.Burn, new List<float> { 0.1f, 10f });
+			_attackEffects.debuffs.Add(StatusHandler.Debuff.Burning, new List<float> { 0.1f, 10f });
 		}
 	}
 

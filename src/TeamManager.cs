@@ -357,7 +357,7 @@ public class TeamManager : MonoBehaviour
 	/// <summary>
 	/// The mirror of FindFrontline: the smallest x for the player and the largest for the enemy.
 	/// </summary>
-	public DwarfCombat FindBackline(bool grounded)
+	public DwarfCombat FindBackline(bool grounded = false)
 	{
 		DwarfCombat result = null;
 		float num = -100000f;

@@ -44,7 +44,7 @@ public class UIManager : MonoBehaviour
             {
                 SoundManager.Instance.PlayVictoryTheme();
                 SteamManagerDwarves.UpdateSteamStats("battlesWon", 1);
-                if (MainManager.Instance.battleType == BattleManager.BattleType.Story)
+                if (MainManager.Instance.battleType == MainManager.BattleType.Orc)
                 {
                     // In story battles the exp total is reported as orc kills.
                     SteamManagerDwarves.UpdateSteamStats("killsOrcs", MainManager.Instance.totalBattleStats["exp"]);
