@@ -1,0 +1,75 @@
+// Test helper: a fresh world per test, the first scene as the start builds it, scene contents on load.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class GameWorld
+{
+    private static readonly Dictionary<int, Action> s_sceneBuilders = new Dictionary<int, Action>();
+
+    /// <summary>
+    /// Resets the engine, the static Instance fields of the game's classes and the Steam client,
+    /// and points the saves at a fresh folder.
+    /// </summary>
+    public static void Reset()
+    {
+        EngineHost.Reset();
+        EngineHost.ThrowOnException = true;
+        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Steamworks.SteamAPI.Shutdown();
+        foreach (Type type in typeof(MainManager).Assembly.GetTypes())
+        {
+            FieldInfo instance = type.GetField("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+            if (instance != null && !instance.IsLiteral && !instance.IsInitOnly && !type.ContainsGenericParameters)
+            {
+                instance.SetValue(null, null);
+            }
+        }
+        s_sceneBuilders.Clear();
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (s_sceneBuilders.TryGetValue(scene.buildIndex, out Action build))
+            {
+                build();
+            }
+        };
+    }
+
+    /// <summary>
+    /// A fresh world with the first scene's persistent managers awake and one frame stepped.
+    /// </summary>
+    public static void Boot()
+    {
+        Reset();
+        FirstScene.BuildManagers();
+        EngineHost.Step();
+    }
+
+    /// <summary>
+    /// What a scene holds: built by the host each time that build index is loaded.
+    /// </summary>
+    public static void OnSceneLoaded(int buildIndex, Action build)
+    {
+        s_sceneBuilders[buildIndex] = build;
+    }
+
+    /// <summary>
+    /// Builds a scene object inactive, lets the caller wire its fields, then wakes it.
+    /// </summary>
+    public static T Component<T>(string name, Action<T> wire = null, Transform parent = null) where T : Component
+    {
+        GameObject gameObject = new GameObject(name, typeof(RectTransform));
+        if (parent != null)
+        {
+            gameObject.transform.SetParent(parent);
+        }
+        gameObject.SetActive(false);
+        T component = gameObject.AddComponent<T>();
+        wire?.Invoke(component);
+        gameObject.SetActive(true);
+        return component;
+    }
+}
