@@ -33,7 +33,7 @@ public class MainMenu : MonoBehaviour
     public TMP_Text versionNumText;
 
     private int infoSite;
-    private int infoSiteMax;
+    private int infoSiteMax = MainMenuTextDatabase.InfoTitle.Count;
 
     public Slider volumeMusicSlider;
     public Slider volumeSoundSlider;

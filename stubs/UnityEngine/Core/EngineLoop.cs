@@ -324,7 +324,7 @@ namespace UnityEngine
 
         internal static void QueueSceneOperation(AsyncOperation op, Action action) => s_sceneOps.Add((op, action));
 
-        private static void RunSceneOperations()
+        internal static void RunSceneOperations()
         {
             if (s_sceneOps.Count == 0) return;
             var batch = s_sceneOps.ToArray();
@@ -346,7 +346,8 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in batch)
             {
                 mb.m_startQueued = false;
-                if (mb.m_destroyed || mb.m_started || !mb.m_enabledInWorld) continue;
+                // An object whose Destroy is pending (e.g. a duplicate singleton destroyed in its Awake) gets no Start.
+                if (mb.m_destroyed || mb.m_started || !mb.m_enabledInWorld || s_destroyQueue.Contains(mb.m_gameObject)) continue;
                 mb.m_started = true;
                 if (mb.m_messages.Start == null) continue;
                 if (EngineHost.ThrowOnException)
