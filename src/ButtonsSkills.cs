@@ -12,7 +12,7 @@ public class ButtonsSkills : MonoBehaviour
     public void BackButton()
     {
         SkillTree.Instance.SaveSkillTree();
-        SceneControlManager.Instance.LoadLastScene();
+        if (!SceneControlManager.Instance.LoadLastScene()) SceneManager.UnloadSceneAsync((int)MainManager.Scenes.SKILLTREE);
     }
 
     public void ButtonHalls()

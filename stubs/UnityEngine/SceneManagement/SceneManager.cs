@@ -24,9 +24,14 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(buildIndex);
 
-        public static void LoadScene(int sceneBuildIndex) => Load(sceneBuildIndex, LoadSceneMode.Single);
+        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
 
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Load(sceneBuildIndex, mode);
+        /// <summary>As the engine's load queue does, scene operations asked for earlier complete first.</summary>
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
+        {
+            EngineLoop.RunSceneOperations();
+            Load(sceneBuildIndex, mode);
+        }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
 
