@@ -56,9 +56,9 @@ public class DamageAndEffectContainer
         impactForce = new Vector2(copy.impactForce.x, copy.impactForce.y);
         ultimate = copy.ultimate;
         damageType = copy.damageType;
-        // New dictionary, but the lists inside are shared, so editing a copy's chances also
-        // changes the original's.
-        debuffs = new Dictionary<StatusHandler.Debuff, List<float>>(copy.debuffs);
+        // New dictionary with new lists, so editing a copy's chances leaves the original's alone.
+        debuffs = new Dictionary<StatusHandler.Debuff, List<float>>();
+        foreach (var debuff in copy.debuffs) debuffs.Add(debuff.Key, new List<float>(debuff.Value));
         attacker = copy.attacker;
     }
 }
