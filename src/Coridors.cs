@@ -63,6 +63,7 @@ public class SteamManagerDwarves : SteamManager
     protected override void Awake()
     {
         base.Awake();
+        if (s_instance != this) return;
         
         // Empty handles fill the list so the find callbacks can assign by index.
         s_currentLeaderboards = new List<SteamLeaderboard_t>();

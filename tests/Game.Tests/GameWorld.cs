@@ -20,6 +20,7 @@ public static class GameWorld
         EngineHost.ThrowOnException = true;
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Steamworks.SteamAPI.Shutdown();
+        FreshSteamStatics();
         foreach (Type type in typeof(MainManager).Assembly.GetTypes())
         {
             FieldInfo instance = type.GetField("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
@@ -36,6 +37,32 @@ public static class GameWorld
                 build();
             }
         };
+    }
+
+    /// <summary>
+    /// SteamManagerDwarves keeps the boards' state in statics, which would survive from the last
+    /// world: a second boot in one process would find the boards "ready" and _leaderboardInitID at 4
+    /// (its threshold coroutine then asks for board 4 and throws), and a CallResult still waiting on
+    /// an old call would, as call handles start again at 1, cancel another call's result. This puts
+    /// them back to the values a new process starts with; the reflection stands in for a process
+    /// restart and drives nothing.
+    /// </summary>
+    private static void FreshSteamStatics()
+    {
+        SteamManagerDwarves.leaderboardEntryThresholds = new List<int> { 10, 10, 10, 10 };
+        SetSteamStatic("_leaderboardInitID", 0);
+        SetSteamStatic("s_initialized", new List<bool> { false, false, false, false });
+        for (int i = 0; i < 4; i++)
+        {
+            SetSteamStatic("m_findResult" + i, new Steamworks.CallResult<Steamworks.LeaderboardFindResult_t>());
+        }
+        SetSteamStatic("m_uploadResult", new Steamworks.CallResult<Steamworks.LeaderboardScoreUploaded_t>());
+        SetSteamStatic("m_downloadResult", new Steamworks.CallResult<Steamworks.LeaderboardScoresDownloaded_t>());
+    }
+
+    private static void SetSteamStatic(string name, object value)
+    {
+        typeof(SteamManagerDwarves).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
     }
 
     /// <summary>

@@ -88,8 +88,6 @@ public static class HallScenes
     {
         GameWorld.Reset();
         FirstScene.BuildManagers();
-        // The leaderboard reads keep static state across worlds in one process; the halls need none.
-        SaveDataManager.Instance.playerSettings.leaderboards = "off";
         EngineHost.Step();
         MainManager.Instance.saveSlotID = slot;
         MainManager.Instance.UseRetreatCharges();

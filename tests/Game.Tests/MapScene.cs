@@ -38,8 +38,6 @@ public class MapScene
     {
         GameWorld.Reset();
         FirstScene.BuildManagers();
-        // The leaderboard reads keep static state across worlds in one process; the map needs none.
-        SaveDataManager.Instance.playerSettings.leaderboards = "off";
         EngineHost.Step();
         MainManager.Instance.saveSlotID = slot;
         MainManager.Instance.UseRetreatCharges();

@@ -1,6 +1,5 @@
 // Test helper: what the title (0), the clan / save-slot screen (9) and the options / pause overlay (6) hold.
 using System.Collections.Generic;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -44,7 +43,6 @@ public static class TitleScenes
     public static void Boot(string dataPath = null)
     {
         GameWorld.Reset();
-        FreshSteamStatics();
         if (dataPath != null)
         {
             EngineHost.PersistentDataPath = dataPath;
@@ -53,19 +51,6 @@ public static class TitleScenes
         Title = FirstScene.BuildTitleMenu();
         Register();
         EngineHost.Step();
-    }
-
-    /// <summary>
-    /// As in a fresh process, the leaderboard statics of SteamManagerDwarves start over at their declared
-    /// values (GameWorld.Reset resets the Instance fields only; a second boot would else find the four
-    /// boards found and the threshold index past the last board).
-    /// </summary>
-    public static void FreshSteamStatics()
-    {
-        SteamManagerDwarves.leaderboardEntryThresholds = new List<int> { 10, 10, 10, 10 };
-        const BindingFlags privateStatic = BindingFlags.Static | BindingFlags.NonPublic;
-        typeof(SteamManagerDwarves).GetField("_leaderboardInitID", privateStatic).SetValue(null, 0);
-        typeof(SteamManagerDwarves).GetField("s_initialized", privateStatic).SetValue(null, new List<bool> { false, false, false, false });
     }
 
     /// <summary>Registers the builders of scenes 0 (loaded again after return / retire / game over), 6 and 9.</summary>
