@@ -76,6 +76,22 @@ public static class GameWorld
     }
 
     /// <summary>
+    /// A booted world with a new clan in the slot, as SaveSlot.StartGameButton and NewClan set it
+    /// up, without the slot screen.
+    /// </summary>
+    public static void StartClan(int slot = 1)
+    {
+        Boot();
+        MainManager.Instance.saveSlotID = slot;
+        MainManager.Instance.UseRetreatCharges();
+        MainManager.Instance.IncreaseRetreatCharges(1);
+        SkillTreeManager.Instance.Init(slot);
+        MainManager.Instance.Reset();
+        SaveDataManager.Instance.Reset(slot);
+        SaveDataManager.Instance.SetModeForClan("Glory");
+    }
+
+    /// <summary>
     /// What a scene holds: built by the host each time that build index is loaded.
     /// </summary>
     public static void OnSceneLoaded(int buildIndex, Action build)

@@ -86,16 +86,7 @@ public static class HallScenes
     /// </summary>
     public static void StartClan(int slot = 1)
     {
-        GameWorld.Reset();
-        FirstScene.BuildManagers();
-        EngineHost.Step();
-        MainManager.Instance.saveSlotID = slot;
-        MainManager.Instance.UseRetreatCharges();
-        MainManager.Instance.IncreaseRetreatCharges(1);
-        SkillTreeManager.Instance.Init(slot);
-        MainManager.Instance.Reset();
-        SaveDataManager.Instance.Reset(slot);
-        SaveDataManager.Instance.SetModeForClan("Glory");
+        GameWorld.StartClan(slot);
         RegisterBuilders();
         SceneManager.LoadScene((int)MainManager.Scenes.MAP);
         EngineHost.Step();

@@ -14,7 +14,7 @@ public class MapJobTests
     [Fact]
     public void J10_BuyAnItemFromAShopCard()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MainManager.Instance.gold = 5000;
         MapScene map = MapScene.Open();
         Item offer = map.cards[0].uIBuy.item;
@@ -34,7 +34,7 @@ public class MapJobTests
     [Fact]
     public void J11_RecruitADwarfFromARecruitCard()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MapScene map = MapScene.Open();
         int card = map.Deal(2);
         Dwarf recruit = map.cards[card].uIRecruit.dwarf;
@@ -53,7 +53,7 @@ public class MapJobTests
     [Fact]
     public void J12_TakeTheFreeArtifactOnAnArtifactEvent()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         for (int i = 1; i < 11; i++)
         {
             MainManager.Instance.IncreaseLevel();
@@ -78,7 +78,7 @@ public class MapJobTests
     [Fact]
     public void J13_ALockedCardKeepsItsOfferOverRerollsAndReentryUntilUnlocked()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MapScene map = MapScene.Open();
         Item kept = map.cards[0].uIBuy.item;
         Item other = map.cards[1].uIBuy.item;
@@ -104,7 +104,7 @@ public class MapJobTests
     [Fact]
     public void J14_TheRerollKeyAsksBeforeLosingAnArtifactAndTheConfirmRerolls()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         for (int i = 1; i < 11; i++)
         {
             MainManager.Instance.IncreaseLevel();
@@ -133,7 +133,7 @@ public class MapJobTests
     [Fact]
     public void J15_ChoosingABattleCardStoresTheArmyAndOpensPreparation()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MapScene map = MapScene.Open();
         int card = map.Deal(0);
         GameWorld.OnSceneLoaded(2, () => { });
@@ -152,7 +152,7 @@ public class MapJobTests
     [Fact]
     public void J16_UpgradeTheShopTier()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MainManager.Instance.gold = 1000;
         MapScene map = MapScene.Open();
 
@@ -171,7 +171,7 @@ public class MapJobTests
     [Fact]
     public void J17_RefillTheRetreatCharges()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MapScene map = MapScene.Open();
         Assert.NotEqual(Color.white, map.shopButton.shopButtonText.color);
 
@@ -189,7 +189,7 @@ public class MapJobTests
     [Fact]
     public void J18_BuyTheClassUnlockItemOfAnUnlockedSkill()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         SkillTreeManager.Instance.skillData[SkillTree.SkillName.Paladin] = 1;
         MainManager.Instance.gold = 6000;
         MapScene map = MapScene.Open();
@@ -209,7 +209,7 @@ public class MapJobTests
     [Fact]
     public void NotEnoughGoldRefusesAndKeepsTheGold()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         SkillTreeManager.Instance.skillData[SkillTree.SkillName.Paladin] = 1;
         MainManager.Instance.gold = 20;
         MapScene map = MapScene.Open();
@@ -232,7 +232,7 @@ public class MapJobTests
     [Fact]
     public void AFullInventoryRefusesABuy()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         SkillTreeManager.Instance.skillData[SkillTree.SkillName.Paladin] = 1;
         MainManager.Instance.gold = 10000;
         while (MainManager.Instance.playerItems.Count < 22)
@@ -254,7 +254,7 @@ public class MapJobTests
     [Fact]
     public void TenDwarfsRefuseARecruit()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MapScene map = MapScene.Open();
         int card = map.Deal(2);
         while (MainManager.Instance.playerDwarfs.Count < 10)
@@ -273,7 +273,7 @@ public class MapJobTests
     [Fact]
     public void ARerollWithEveryCardLockedOrChosenDoesNothing()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MapScene map = MapScene.Open();
         // One battle card makes the reroll cost gold; a second could not stay chosen beside it.
         while (map.cards.Count(card => card.eventNumber == 0) != 1)
@@ -299,7 +299,7 @@ public class MapJobTests
     [Fact]
     public void ARefillAtFullChargesDoesNothing()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         MainManager.Instance.IncreaseRetreatCharges(5);
         MapScene map = MapScene.Open();
         map.shopClick.Invoke();
@@ -324,7 +324,7 @@ public class MapJobTests
     [Fact]
     public void TheRerollCostRisesWithTheLevel()
     {
-        MapScene.StartClan();
+        GameWorld.StartClan();
         int[] costs = new int[26];
         for (int level = 1; level <= 25; level++)
         {

@@ -32,22 +32,6 @@ public class MapScene
     public CheckButton checkButton;
 
     /// <summary>
-    /// A new clan in a slot, as SaveSlot.StartGameButton and NewClan set it up, without the slot screen.
-    /// </summary>
-    public static void StartClan(int slot = 1)
-    {
-        GameWorld.Reset();
-        FirstScene.BuildManagers();
-        EngineHost.Step();
-        MainManager.Instance.saveSlotID = slot;
-        MainManager.Instance.UseRetreatCharges();
-        MainManager.Instance.IncreaseRetreatCharges(1);
-        SkillTreeManager.Instance.Init(slot);
-        MainManager.Instance.Reset();
-        SaveDataManager.Instance.Reset(slot);
-    }
-
-    /// <summary>
     /// Registers the map's builder, loads scene 3 and steps until the three cards are dealt.
     /// </summary>
     public static MapScene Open()
