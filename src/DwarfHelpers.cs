@@ -14,7 +14,7 @@ public class DwarfHelpers : MonoBehaviour
     /// <summary>
     /// The seven base stats in the order every stat dictionary of the game uses.
     /// </summary>
-    private static readonly List<string> BaseStats = new List<string>
+    private static readonly List<string> s_baseStats = new List<string>
     {
         "Stamina", "Wisdom", "Intelligence", "Strength", "Dexterity", "Speed", "Weight"
     };
@@ -23,7 +23,7 @@ public class DwarfHelpers : MonoBehaviour
     /// The equipment slots a dwarf is created with; "Passive" is an extra slot only some dwarves
     /// have.
     /// </summary>
-    private static readonly List<string> Slots = new List<string>
+    private static readonly List<string> s_slots = new List<string>
     {
         "WeaponMainhand", "WeaponOffhand", "Helmet", "Shoulders", "Shield", "Artifact1", "Artifact2"
     };
@@ -35,7 +35,7 @@ public class DwarfHelpers : MonoBehaviour
     /// percent (150 = 1.5x); attackSpeed is attacks per 100 seconds (100 = one per second);
     /// lifeRegen is health per regeneration tick; increasedBurnDuration is seconds.
     /// </summary>
-    private static readonly Dictionary<string, int> SecondaryBase = new Dictionary<string, int>
+    private static readonly Dictionary<string, int> s_secondaryBase = new Dictionary<string, int>
     {
         { "attackSpeed", 0 },
         { "blockChance", 0 },
@@ -71,7 +71,7 @@ public class DwarfHelpers : MonoBehaviour
     /// Secondary stat → key in "Classes and Stats" shown on the details screen. Burn duration is
     /// left out because the screen prints every other value as a percent.
     /// </summary>
-    private static readonly Dictionary<string, string> SecondaryDisplay = new Dictionary<string, string>
+    private static readonly Dictionary<string, string> s_secondaryDisplay = new Dictionary<string, string>
     {
         { "attackSpeed", "Attack Speed" },
         { "lifeRegen", "Life Regen" },
@@ -107,7 +107,7 @@ public class DwarfHelpers : MonoBehaviour
     /// and the secondary stat each one feeds: the arrows and blades apply their debuff through the
     /// chanceTo* stats, as artifacts do.
     /// </summary>
-    private static readonly Dictionary<string, string> PassiveToSecondary = new Dictionary<string, string>
+    private static readonly Dictionary<string, string> s_passiveToSecondary = new Dictionary<string, string>
     {
         { "Fire Arrows", "chanceToBurn" },
         { "Ice Arrows", "chanceToFreeze" },
@@ -119,30 +119,30 @@ public class DwarfHelpers : MonoBehaviour
     /// <summary>
     /// Ultimates that strike one target, so a Poison Vial poisons with them.
     /// </summary>
-    private static readonly List<string> SingleTargetUltimates = new List<string>
+    private static readonly List<string> s_singleTargetUltimates = new List<string>
     {
         "Dancing Dagger", "Bloodseeker", "Execute", "Leap of Faith", "Axe Throw", "Staggering Shot"
     };
 
     // Max health per point of total Stamina: the starting 20 Stamina gives 200.
-    private const int HealthPerStamina = 10;
+    private const int HEALTH_PER_STAMINA = 10;
     // Attack speed of a fighter whose gear carries none (no weapon).
-    private const int UnarmedAttackSpeed = 100;
+    private const int UNARMED_ATTACK_SPEED = 100;
     // Speed set by the Boots of Speed: three times the starting 10.
-    private const int MaxSpeed = 30;
+    private const int MAX_SPEED = 30;
     // Ultimate amount as a multiple of the base attack; Stossgebet heals 4x (DwarfCombat.Stossgebet).
-    private const int UltimateMultiplier = 2;
-    private const int StossgebetMultiplier = 4;
+    private const int ULTIMATE_MULTIPLIER = 2;
+    private const int STOSSGEBET_MULTIPLIER = 4;
     // Targets hit by Phoenix and Thunderstorm, and pierced by the Piercing Arrow.
-    private const int PhoenixTargets = 5;
-    private const int ThunderstormTargets = 5;
-    private const int PiercingArrowTargets = 3;
+    private const int PHOENIX_TARGETS = 5;
+    private const int THUNDERSTORM_TARGETS = 5;
+    private const int PIERCING_ARROW_TARGETS = 3;
     // Formations: Ragtag adds to the five attributes of every dwarf, Burning Legion adds burn
     // damage, Pack of Thieves gives every thief dodge and poison damage per thief in the clan.
-    private const int RagtagAttributeBonus = 2;
-    private const int BurningLegionBurnDamage = 50;
-    private const int PackOfThievesDodgePerThief = 3;
-    private const int PackOfThievesPoisonDamagePerThief = 10;
+    private const int RAGTAG_ATTRIBUTE_BONUS = 2;
+    private const int BURNING_LEGION_BURN_DAMAGE = 50;
+    private const int PACK_OF_THIEVES_DODGE_PER_THIEF = 3;
+    private const int PACK_OF_THIEVES_POISON_DAMAGE_PER_THIEF = 10;
 
     private void Awake()
     {
@@ -195,15 +195,15 @@ public class DwarfHelpers : MonoBehaviour
     }
 
     /// <summary>
-    /// Every secondary stat (all keys of SecondaryBase): attack speed is AttackSpeed plus
+    /// Every secondary stat (all keys of s_secondaryBase): attack speed is AttackSpeed plus
     /// Dexterity, as the tooltips show it; then item and forge bonuses, artifacts, passives and,
     /// for the player, the skill tree and the formations.
     /// </summary>
     public Dictionary<string, int> GetSecondaryStats(Dwarf dwarf, bool isPlayer)
     {
         Dictionary<string, int> totals = GetTotalStats(dwarf, isPlayer, false);
-        Dictionary<string, int> secondary = new Dictionary<string, int>(SecondaryBase);
-        int maxHP = totals["Stamina"] * HealthPerStamina;
+        Dictionary<string, int> secondary = new Dictionary<string, int>(s_secondaryBase);
+        int maxHP = totals["Stamina"] * HEALTH_PER_STAMINA;
 
         secondary["attackSpeed"] = totals["AttackSpeed"] + totals["Dexterity"];
 
@@ -255,7 +255,7 @@ public class DwarfHelpers : MonoBehaviour
         int wisdom = GetTotalStats(dwarf, true, false)["Wisdom"];
         Dictionary<string, int> display = new Dictionary<string, int>();
 
-        foreach (KeyValuePair<string, string> entry in SecondaryDisplay)
+        foreach (KeyValuePair<string, string> entry in s_secondaryDisplay)
         {
             int value = secondary[entry.Key];
             if (entry.Key == "manaRegenIncrease")
@@ -323,17 +323,17 @@ public class DwarfHelpers : MonoBehaviour
     /// </summary>
     public int GetMaxHP(Dwarf dwarf)
     {
-        return GetTotalStats(dwarf, IsPlayerSide(dwarf), false)["Stamina"] * HealthPerStamina;
+        return GetTotalStats(dwarf, IsPlayerSide(dwarf), false)["Stamina"] * HEALTH_PER_STAMINA;
     }
 
     public int GetMaxSpeed()
     {
-        return MaxSpeed;
+        return MAX_SPEED;
     }
 
     public bool IsUltimateSingleTargetDamage(Dwarf dwarf)
     {
-        return SingleTargetUltimates.Contains(dwarf.getUltimate());
+        return s_singleTargetUltimates.Contains(dwarf.getUltimate());
     }
 
     /// <summary>
@@ -385,7 +385,7 @@ public class DwarfHelpers : MonoBehaviour
     {
         foreach (KeyValuePair<string, int> passive in GetPassives(dwarf))
         {
-            if (PassiveToSecondary.TryGetValue(passive.Key, out string statName))
+            if (s_passiveToSecondary.TryGetValue(passive.Key, out string statName))
             {
                 stats.TryGetValue(statName, out int current);
                 stats[statName] = current + passive.Value;
@@ -410,7 +410,7 @@ public class DwarfHelpers : MonoBehaviour
             }
             foreach (KeyValuePair<string, int> special in item.specialStats)
             {
-                if (!SecondaryBase.ContainsKey(special.Key))
+                if (!s_secondaryBase.ContainsKey(special.Key))
                 {
                     passives.TryGetValue(special.Key, out int current);
                     passives[special.Key] = current + special.Value;
@@ -457,7 +457,7 @@ public class DwarfHelpers : MonoBehaviour
         }
 
         List<int> baseAttack = GetBaseAttack(dwarf, true);
-        int multiplier = ultimate == "Stossgebet" ? StossgebetMultiplier : UltimateMultiplier;
+        int multiplier = ultimate == "Stossgebet" ? STOSSGEBET_MULTIPLIER : ULTIMATE_MULTIPLIER;
         foreach (int number in baseAttack)
         {
             numbers.Add(number * multiplier);
@@ -466,11 +466,11 @@ public class DwarfHelpers : MonoBehaviour
         switch (ultimate)
         {
             case "Phoenix":
-                return new List<int> { numbers[0], PhoenixTargets };
+                return new List<int> { numbers[0], PHOENIX_TARGETS };
             case "Thunderstorm":
-                return new List<int> { baseAttack[0], ThunderstormTargets };
+                return new List<int> { baseAttack[0], THUNDERSTORM_TARGETS };
             case "Piercing Arrow":
-                return new List<int> { numbers[0], numbers[numbers.Count - 1], PiercingArrowTargets };
+                return new List<int> { numbers[0], numbers[numbers.Count - 1], PIERCING_ARROW_TARGETS };
         }
 
         return numbers;
@@ -518,7 +518,7 @@ public class DwarfHelpers : MonoBehaviour
     public int GetNumItemsEquipped(Dwarf dwarf)
     {
         int count = 0;
-        foreach (string slot in Slots)
+        foreach (string slot in s_slots)
         {
             if (dwarf.items[slot] != null)
             {
@@ -634,7 +634,7 @@ public class DwarfHelpers : MonoBehaviour
             }
         }
 
-        totals["AttackSpeed"] = weaponsWithSpeed > 0 ? attackSpeedSum / weaponsWithSpeed : UnarmedAttackSpeed;
+        totals["AttackSpeed"] = weaponsWithSpeed > 0 ? attackSpeedSum / weaponsWithSpeed : UNARMED_ATTACK_SPEED;
 
         // Forge modifiers on base stats or attack values add to the totals; the others are
         // secondary stats.
@@ -690,7 +690,7 @@ public class DwarfHelpers : MonoBehaviour
         {
             foreach (string attribute in DwarfDatabase.AttributesToShort.Keys)
             {
-                change[attribute] = RagtagAttributeBonus;
+                change[attribute] = RAGTAG_ATTRIBUTE_BONUS;
             }
         }
 
@@ -746,14 +746,14 @@ public class DwarfHelpers : MonoBehaviour
 
         if (formations.ContainsKey(ClanHelpers.Formation.BurningLegion))
         {
-            secondary["burnDamage"] += BurningLegionBurnDamage;
+            secondary["burnDamage"] += BURNING_LEGION_BURN_DAMAGE;
         }
 
         if (formations.ContainsKey(ClanHelpers.Formation.PackOfThieves) && dwarf.GetProfession() == "Thief")
         {
             int thieves = formations[ClanHelpers.Formation.PackOfThieves];
-            secondary["dodgeChance"] += PackOfThievesDodgePerThief * thieves;
-            secondary["poisonDamage"] += PackOfThievesPoisonDamagePerThief * thieves;
+            secondary["dodgeChance"] += PACK_OF_THIEVES_DODGE_PER_THIEF * thieves;
+            secondary["poisonDamage"] += PACK_OF_THIEVES_POISON_DAMAGE_PER_THIEF * thieves;
         }
     }
 
@@ -829,7 +829,7 @@ public class DwarfHelpers : MonoBehaviour
     private Dictionary<string, int> NewBaseStatDictionary(Dwarf dwarf = null)
     {
         Dictionary<string, int> stats = new Dictionary<string, int>();
-        foreach (string stat in BaseStats)
+        foreach (string stat in s_baseStats)
         {
             stats[stat] = 0;
         }

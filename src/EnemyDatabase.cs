@@ -31,9 +31,9 @@ public class EnemyDatabase : MonoBehaviour
     /// </summary>
     public static class TrollInfo
     {
-        public static int gold = 3000;
-        public static int exp = 100;
-        public static int gems = 10;
+        public static int gold;
+        public static int exp;
+        public static int gems;
     }
 
     /// <summary>
@@ -41,13 +41,13 @@ public class EnemyDatabase : MonoBehaviour
     /// </summary>
     public static class DragonInfo
     {
-        public static int gold = 6000;
-        public static int exp = 200;
-        public static int gems = 20;
+        public static int gold;
+        public static int exp;
+        public static int gems;
     }
 
     /// <summary>
-    /// One kind of enemy. Stats follow StatNames; items are titles in ItemDatabase or
+    /// One kind of enemy. Stats follow s_statNames; items are titles in ItemDatabase or
     /// ItemOrcDatabase, weapons first so the armor is kept by GiveItem.
     /// </summary>
     private class EnemyType
@@ -78,7 +78,7 @@ public class EnemyDatabase : MonoBehaviour
         }
     }
 
-    private static readonly string[] StatNames = { "Stamina", "Wisdom", "Intelligence", "Strength", "Dexterity", "Speed", "Weight" };
+    private static readonly string[] s_statNames = { "Stamina", "Wisdom", "Intelligence", "Strength", "Dexterity", "Speed", "Weight" };
 
     // Normal orcs: id, name, face, body, first level, bounty, levels per extra orc in a squad,
     // stats, no loot, items.
@@ -111,13 +111,13 @@ public class EnemyDatabase : MonoBehaviour
         new EnemyType(108, "Orc Windcaller", 2, 3, 1, 100, 1, new[] { 26, 10, 12, 4, 4, 9, 100 }, "Orcish Staff of Thunder", "Orcish Tornado Staff", "Black Mage Shoulders"),
     };
 
-    // Elites: the name is a first name from EliteFirstNames plus this title.
+    // Elites: the name is a first name from s_eliteFirstNames plus this title.
     private readonly EnemyType _elite = new EnemyType(151, "the Bladedancer", 8, 2, 1, 300, 1, new[] { 60, 10, 6, 12, 20, 13, 120 }, null, "Elite Dancing Dagger", "Elite Poison Dirk", "Elite Helmet", "Elite Shoulders");
     private readonly EnemyType _eliteReaper = new EnemyType(201, "the Reaper", 9, 2, 1, 500, 1, new[] { 80, 10, 16, 20, 8, 11, 160 }, null, "Orcish Crimson Scythe", "Crimson Visage", "Crimson Shoulderguards");
     private readonly EnemyType _eliteWarlock = new EnemyType(202, "the Warlock", 10, 1, 1, 500, 1, new[] { 70, 14, 22, 6, 14, 10, 110 }, null, "Orcish Nightstaff", "Orcish Night Hood", "Orcish Night Shoulders");
 
-    private static readonly string[] EliteFirstNames = { "Grukk", "Mazgar", "Ughash", "Skulgar", "Razzik", "Bolgrim", "Nazduk", "Krugg", "Throkk", "Gorza" };
-    private static readonly string[] EliteLoot = { "Elite Dagger", "Elite Dirk", "Elite Helmet", "Elite Shoulders", "Orchammer" };
+    private static readonly string[] s_eliteFirstNames = { "Grukk", "Mazgar", "Ughash", "Skulgar", "Razzik", "Bolgrim", "Nazduk", "Krugg", "Throkk", "Gorza" };
+    private static readonly string[] s_eliteLoot = { "Elite Dagger", "Elite Dirk", "Elite Helmet", "Elite Shoulders", "Orchammer" };
 
     // Raid bosses (id 0, one per raid); loot is the named artifact.
     private readonly EnemyType _caveTroll = new EnemyType(0, "Cave Troll", 1, 1, 1, 0, 1, new[] { 150, 10, 5, 30, 5, 6, 800 }, "Trolltooth Necklace", "Trollish Warblade", "Trollish Steel Shoulders");
@@ -309,9 +309,9 @@ public class EnemyDatabase : MonoBehaviour
     private Dwarf CreateElite(EnemyType type, int level)
     {
         string rarity = GetOrcRarity(level);
-        string name = EliteFirstNames[Random.Range(0, EliteFirstNames.Length)] + " " + type.name;
+        string name = s_eliteFirstNames[Random.Range(0, s_eliteFirstNames.Length)] + " " + type.name;
         Dwarf orc = CreateEnemy(type, level, name, Dwarf.Race.Orc, rarity);
-        orc.lootItem = ItemHelpers.Instance.GetItem(EliteLoot[Random.Range(0, EliteLoot.Length)], rarity, false);
+        orc.lootItem = ItemHelpers.Instance.GetItem(s_eliteLoot[Random.Range(0, s_eliteLoot.Length)], rarity, false);
         AddArtifacts(orc, level, level >= 50 ? 2 : 1);
         return orc;
     }
@@ -323,14 +323,14 @@ public class EnemyDatabase : MonoBehaviour
     private Dwarf CreateEnemy(EnemyType type, int level, string name, Dwarf.Race race, string rarity)
     {
         Dictionary<string, int> stats = new Dictionary<string, int>();
-        for (int i = 0; i < StatNames.Length; i++)
+        for (int i = 0; i < s_statNames.Length; i++)
         {
             int value = type.stats[i];
-            if (StatNames[i] != "Speed" && StatNames[i] != "Weight")
+            if (s_statNames[i] != "Speed" && s_statNames[i] != "Weight")
             {
                 value += value * 3 * (level - 1) / 100;
             }
-            stats.Add(StatNames[i], value);
+            stats.Add(s_statNames[i], value);
         }
 
         Dwarf enemy = new Dwarf(type.id, type.faceId, name, stats)

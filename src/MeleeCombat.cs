@@ -284,9 +284,9 @@ public class MeleeCombat : ScriptableObject
                 attackEffects.ultimate = "Execute";
                 // Each kill adds 25%: with 2 kills damage is multiplied by 1.5.
                 attackEffects.dmg = attackEffects.dmg * (1f + _combatStats.battleStats.killCount *0.25f);
-                // The list holds two values for the debuff; the second is noted as max strength
-                // 20.
-                attackEffects.debuffs.Add(StatusHandler.Debuff.Bleeding, new System.Collections.Generic.List<float>() { 1f, 20f }); // 20 is max Strength for executed
+                // The two values are the debuff's chance and duration: chance 1 always passes the
+                // roll, and Bleeding lasts 20 seconds.
+                attackEffects.debuffs.Add(StatusHandler.Debuff.Bleeding, new System.Collections.Generic.List<float>() { 1f, 20f }); // chance 1, 20 seconds
                 ExecuteEffect();
                 break;
             case "Harvest":
