@@ -53,10 +53,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => m_children.Count;
-
-        public Transform GetChild(int index) => m_children[index];
-
         /// <summary>Keeps the world position, rotation and scale.</summary>
         public void SetParent(Transform p) => SetParent(p, true);
 

@@ -3,9 +3,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 {
     public struct AsyncOperationHandle<TObject>
     {
-        internal AsyncOperationHandle(TObject result) { Result = result; }
-
         public bool IsDone { get { return true; } }
-        public TObject Result { get; }
     }
 }

@@ -36,12 +36,12 @@ namespace UnityEngine.Localization.Settings
 
         public static AsyncOperationHandle<LocalizationSettings> InitializationOperation
         {
-            get { return new AsyncOperationHandle<LocalizationSettings>(s_instance); }
+            get { return new AsyncOperationHandle<LocalizationSettings>(); }
         }
 
         public AsyncOperationHandle<LocalizationSettings> GetInitializationOperation()
         {
-            return new AsyncOperationHandle<LocalizationSettings>(this);
+            return new AsyncOperationHandle<LocalizationSettings>();
         }
     }
 }

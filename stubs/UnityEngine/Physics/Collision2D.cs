@@ -14,7 +14,6 @@ namespace UnityEngine
         /// <summary>The other collider of the contact.</summary>
         public Collider2D collider { get; }
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 
         /// <summary>There is one contact: a point between the two shapes.</summary>
         public ContactPoint2D GetContact(int index)

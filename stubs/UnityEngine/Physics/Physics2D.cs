@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
         internal const float GravityY = -9.81f;
 
         // The layer collision matrix is a project setting: a world reset keeps it.
@@ -66,7 +65,7 @@ namespace UnityEngine
                 }
             }
             if (best == null) return new RaycastHit2D();
-            return new RaycastHit2D(best, new Vector2(origin.x + d.x * bestDistance, origin.y + d.y * bestDistance), bestDistance);
+            return new RaycastHit2D(best, new Vector2(origin.x + d.x * bestDistance, origin.y + d.y * bestDistance));
         }
 
         /// <summary>Every enabled collider on an active object of the world.</summary>

@@ -3,16 +3,14 @@ namespace UnityEngine
 {
     public struct RaycastHit2D
     {
-        internal RaycastHit2D(Collider2D collider, Vector2 point, float distance)
+        internal RaycastHit2D(Collider2D collider, Vector2 point)
         {
             this.collider = collider;
             this.point = point;
-            this.distance = distance;
         }
 
         public Collider2D collider { get; }
         public Vector2 point { get; }
-        public float distance { get; }
 
         public static implicit operator bool(RaycastHit2D hit)
         {

@@ -29,7 +29,7 @@ namespace UnityEngine
                     break;
                 }
             }
-            return new AnimatorStateInfo(_state, length);
+            return new AnimatorStateInfo(length);
         }
     }
 }

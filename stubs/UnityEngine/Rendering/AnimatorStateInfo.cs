@@ -1,21 +1,13 @@
-// Stand-in for the engine's AnimatorStateInfo: the state an Animator last played and its length.
+// Stand-in for the engine's AnimatorStateInfo: the length of the state an Animator last played.
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        private readonly string _name;
-
-        internal AnimatorStateInfo(string name, float length)
+        internal AnimatorStateInfo(float length)
         {
-            _name = name;
             this.length = length;
         }
 
         public float length { get; }
-
-        public bool IsName(string name)
-        {
-            return _name == name;
-        }
     }
 }

@@ -1,10 +1,8 @@
-// Stand-in for the engine's CanvasGroup: holds alpha and the interaction flags.
+// Stand-in for the engine's CanvasGroup: holds alpha.
 namespace UnityEngine
 {
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the UI Graphic: holds color, material and raycast flag of a UI element; draws nothing.
+// Stand-in for the UI Graphic: holds color and material of a UI element; draws nothing.
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
@@ -7,7 +7,6 @@ namespace UnityEngine.UI
         private Material _material;
 
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
 
         /// <summary>This graphic's own material instance, made on first use.</summary>
         public virtual Material material

@@ -1,4 +1,4 @@
-// Stand-in for the UI Slider: a value kept within minValue..maxValue; onValueChanged fires when it changes.
+// Stand-in for the UI Slider: a value kept within 0..1; onValueChanged fires when it changes.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -6,29 +6,15 @@ namespace UnityEngine.UI
     public class Slider : MonoBehaviour
     {
         private float _value;
-        private float _minValue;
-        private float _maxValue = 1f;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        public float minValue
-        {
-            get { return _minValue; }
-            set { _minValue = value; this.value = _value; }
-        }
-
-        public float maxValue
-        {
-            get { return _maxValue; }
-            set { _maxValue = value; this.value = _value; }
-        }
 
         public float value
         {
             get { return _value; }
             set
             {
-                float clamped = System.Math.Clamp(value, _minValue, _maxValue);
+                float clamped = System.Math.Clamp(value, 0f, 1f);
                 if (clamped == _value) return;
                 _value = clamped;
                 onValueChanged.Invoke(_value);
