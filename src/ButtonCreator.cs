@@ -244,6 +244,9 @@ public class ButtonCreator : MonoBehaviour
 
         if (dealDone)
         {
+            // ReduceGold saved a Death clan before the purchase was added, so it is saved again.
+            if (SaveDataManager.Instance.GetModeForClan() == "Death")
+                SaveDataManager.Instance.SaveProgress();
             RollEvent();
         }
     }

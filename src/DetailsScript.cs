@@ -182,6 +182,7 @@ public class DetailsScript : MonoBehaviour
 		{
 			_dwarf.name = _dwarfNameNew;
 			dwarfNameTMP.text = _dwarfNameNew;
+			_dwarfNameNew = "";
 		}
 	}
 

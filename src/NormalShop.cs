@@ -38,6 +38,9 @@ public class NormalShop : MonoBehaviour
         {
             SoundManager.Instance.PlaySound("buy", false);
             MainManager.Instance.shopTier += 1;
+            // ReduceGold saved a Death clan before the tier rose, so it is saved again.
+            if (SaveDataManager.Instance.GetModeForClan() == "Death")
+                SaveDataManager.Instance.SaveProgress();
             SteamManagerDwarves.UpdateSteamStats("maxShopTier", (int)MainManager.Instance.shopTier);
             // Passes the new tier so the odds and the next upgrade cost are shown for it.
             UpdateInfo((int)MainManager.Instance.shopTier);

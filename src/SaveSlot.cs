@@ -172,8 +172,9 @@ public class SaveSlot : MonoBehaviour
         SaveDataManager.Instance.SetChecksumData(_checksumData);
         SkillTreeManager.Instance.Init(slotID);
 
-        SaveDataManager.Instance.RestoreGameStateFromGameData(_gameData);
-        SaveDataManager.Instance.SaveHighscores(false);
+        // A slot at level 1 or less restores nothing, and its score (level - 1) is 0: nothing to submit.
+        if (SaveDataManager.Instance.RestoreGameStateFromGameData(_gameData) == 1)
+            SaveDataManager.Instance.SaveHighscores(false);
         SaveDataManager.Instance.Reset(MainManager.Instance.saveSlotID);
 
         // Start runs again to reload the cleared slot and redraw its texts.

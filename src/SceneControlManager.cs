@@ -54,10 +54,12 @@ public class SceneControlManager : MonoBehaviour
         _currentSceneID = -1;
     }
 
-    // A single load replaces every hall, so the history no longer applies.
+    // A single load replaces every hall, so the history no longer applies. Neither does it to a
+    // skill tree opened on top of a hall, whose Back only closes itself.
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (mode == LoadSceneMode.Single)
+        if (mode == LoadSceneMode.Single
+            || scene.buildIndex == (int)MainManager.Scenes.SKILLTREE && _currentSceneID != scene.buildIndex)
         {
             ResetIDs();
         }

@@ -95,6 +95,9 @@ public class UIAdvancedItem : MonoBehaviour, IPointerEnterHandler, IPointerExitH
             // Gets a fresh item with "random" rarity rather than adding the shared base item.
             Item newItem = ItemHelpers.Instance.GetItem(_buyItem.title, "random", true);
             MainManager.Instance.playerItems.Add(newItem);
+            // ReduceGold saved a Death clan before the item was added, so it is saved again.
+            if (SaveDataManager.Instance.GetModeForClan() == "Death")
+                SaveDataManager.Instance.SaveProgress();
             goldCounter.UpdateUI();
         }
     }
