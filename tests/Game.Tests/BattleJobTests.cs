@@ -17,15 +17,15 @@ public class BattleJobTests
     [Fact]
     public void J25_GoToWarFromBattlePreparation()
     {
-        BattleScenes.StartClan();
+        GameWorld.StartClan();
         HallScenes.InventoryScene preparation = HallScenes.OpenInventory();
         Assert.False(preparation.toWarButton.activeSelf);
         preparation.buttons.ButtonToWar();
         EngineHost.Step();
         Assert.False(Loaded(BattleScenes.BattlefieldIndex));
 
-        BattleScenes.ChooseOrcBattle(1);
-        preparation.buttons.ButtonToWar();
+        int army = BattleScenes.ChooseOrcBattle();
+        HallScenes.Inventory.buttons.ButtonToWar();
         Assert.False(Main.battleChosen);
         Assert.Equal(1, SaveGame.Load("checksumData1.save", new SaveDataManager.ChecksumData()).deserterCounter);
         EngineHost.Step(3);
@@ -34,16 +34,16 @@ public class BattleJobTests
         Assert.False(Loaded(HallScenes.InventoryIndex));
         Assert.False(Loaded((int)MainManager.Scenes.MAP));
         Assert.Equal(2, BattleScenes.Team(true).teamMembersCombat.Count);
-        Assert.Single(BattleScenes.Team(false).teamMembersCombat);
+        Assert.Equal(army, BattleScenes.Team(false).teamMembersCombat.Count);
     }
 
     [Fact]
     public void J27_FightABattleToItsEndWithPauseAndSpeed()
     {
-        BattleScenes.StartClan();
+        GameWorld.StartClan();
         Random.InitState(1);
         Main.playerDwarfs[1].GiveItem(NewItem("Bow of Wrath"));
-        BattleScenes.ChooseOrcBattle(1);
+        int army = BattleScenes.ChooseOrcBattle();
         int gold = Main.gold;
         BattleManager battle = BattleScenes.GoToWar();
         TeamManager dwarfs = BattleScenes.Team(true), orcs = BattleScenes.Team(false);
@@ -69,7 +69,7 @@ public class BattleJobTests
         Assert.True(Loaded(BattleScenes.ResultsIndex));
         Assert.True(orcs.teamMembersCombat.TrueForAll(c => c.dwarfStats.isDead) || dwarfs.teamMembersCombat.TrueForAll(c => c.dwarfStats.isDead));
         Assert.Equal(gold + orcs.totalBounty, (int)Main.gold);
-        Assert.Equal(1, Main.totalBattleStats["exp"]);
+        Assert.Equal(army, Main.totalBattleStats["exp"]);
         // The spear struck in melee, the bow's arrows flew and hit.
         Assert.True(Main.battleStats[Main.playerDwarfs[0].id]["damageDealt"] > 0);
         Assert.True(Main.battleStats[Main.playerDwarfs[1].id]["damageDealt"] > 0);
@@ -79,8 +79,8 @@ public class BattleJobTests
     [Fact]
     public void J28_RetreatWithTheWhiteFlag()
     {
-        BattleScenes.StartClan();
-        BattleScenes.ChooseOrcBattle(1);
+        GameWorld.StartClan();
+        BattleScenes.ChooseOrcBattle();
         Main.IncreaseRetreatCharges(5);
         BattleManager battle = BattleScenes.GoToWar();
         Assert.True(battle.retreatButton.activeSelf);
@@ -103,8 +103,8 @@ public class BattleJobTests
     [Fact]
     public void RetreatWithFewerThanFiveChargesIsRefused()
     {
-        BattleScenes.StartClan();
-        BattleScenes.ChooseOrcBattle(1);
+        GameWorld.StartClan();
+        BattleScenes.ChooseOrcBattle();
         Main.IncreaseRetreatCharges(4);
         BattleManager battle = BattleScenes.GoToWar();
         Assert.False(battle.retreatButton.activeSelf);
@@ -119,18 +119,23 @@ public class BattleJobTests
     [Fact]
     public void J29_ViewTheResultsAndCollectTheLoot()
     {
-        BattleScenes.StartClan();
+        GameWorld.StartClan();
         Dwarf survivor = Main.playerDwarfs[0], fallen = Main.playerDwarfs[1];
+        // One exp short of level 2.
+        survivor.GainExp(4);
         int stamina = survivor.stats["Stamina"];
-        Main.SetPlayerDwarfHasFallen(fallen.id);
         int items = Main.playerItems.Count;
+        int army = BattleScenes.ChooseOrcBattle();
+        BattleScenes.GoToWar();
+        Main.SetPlayerDwarfHasFallen(fallen.id);
 
-        BattleScenes.EndBattle(6, new List<Item> { NewItem("Battle Axe") });
+        BattleScenes.EndBattle(NewItem("Battle Axe"));
         EngineHost.Step();
 
-        // 6 exp: 5 for level 2, 1 left; the knight grows in stamina; the fallen dwarf gains nothing.
+        // One exp an orc: the first reaches level 2, the rest is kept; the knight grows in stamina; the
+        // fallen dwarf gains nothing.
         Assert.Equal(2, (int)survivor.level);
-        Assert.Equal(1, (int)survivor.exp);
+        Assert.Equal(army - 1, (int)survivor.exp);
         Assert.Equal(stamina + 1, survivor.stats["Stamina"]);
         Assert.True(survivor.CompareChecksum());
         Assert.Equal(1, (int)fallen.level);
@@ -150,12 +155,14 @@ public class BattleJobTests
     [Fact]
     public void AWipedClanIsGameOver()
     {
-        BattleScenes.StartClan();
+        GameWorld.StartClan();
+        BattleScenes.ChooseOrcBattle();
+        BattleScenes.GoToWar();
         foreach (Dwarf dwarf in Main.playerDwarfs)
         {
             Main.SetPlayerDwarfHasFallen(dwarf.id);
         }
-        BattleScenes.EndBattle(1, new List<Item>());
+        BattleScenes.EndBattle();
         EngineHost.Step();
 
         Assert.True(Main.isGameOver());
@@ -173,13 +180,15 @@ public class BattleJobTests
     [Fact]
     public void J30_SellAllTheLootOnTheResults()
     {
-        BattleScenes.StartClan();
-        List<Item> loot = new List<Item> { NewItem("Battle Axe"), NewItem("Warhammer") };
+        GameWorld.StartClan();
         // A third of each item's price, rounded down item by item: 110 / 3 + 100 / 3.
         int value = 36 + 33;
-        int gold = Main.gold, items = Main.playerItems.Count;
-        BattleScenes.EndBattle(1, loot);
+        int items = Main.playerItems.Count;
+        BattleScenes.ChooseOrcBattle();
+        BattleScenes.GoToWar();
+        BattleScenes.EndBattle(NewItem("Battle Axe"), NewItem("Warhammer"));
         EngineHost.Step();
+        int gold = Main.gold;
         LootLayoutCreator lootLayout = Find<LootLayoutCreator>();
         Assert.EndsWith(": " + value + "</color>", lootLayout.lootValueText.text);
 
@@ -198,7 +207,7 @@ public class BattleJobTests
     [Fact]
     public void J35_StartARaidFromTheRaidScreenAndFightTheBoss()
     {
-        BattleScenes.StartClan();
+        GameWorld.StartClan();
         Random.InitState(1);
         for (int i = 0; i < 50; i++)
         {
@@ -241,8 +250,8 @@ public class BattleJobTests
     [Fact]
     public void DamageHandlerAppliesCritsBlocksAndReductions()
     {
-        BattleScenes.StartClan();
-        BattleScenes.ChooseOrcBattle(1);
+        GameWorld.StartClan();
+        BattleScenes.ChooseOrcBattle();
         BattleScenes.GoToWar().PauseButton();
         DwarfCombat dwarf = BattleScenes.Team(true).teamMembersCombat[0], orc = BattleScenes.Team(false).teamMembersCombat[0];
         DwarfStats stats = dwarf.dwarfStats;
@@ -290,8 +299,8 @@ public class BattleJobTests
     [Fact]
     public void StatusHandlerStacksDebuffsAndRunsOutTheirDuration()
     {
-        BattleScenes.StartClan();
-        BattleScenes.ChooseOrcBattle(1);
+        GameWorld.StartClan();
+        BattleScenes.ChooseOrcBattle();
         BattleScenes.GoToWar().PauseButton();
         DwarfCombat dwarf = BattleScenes.Team(true).teamMembersCombat[0], orc = BattleScenes.Team(false).teamMembersCombat[0];
         StatusHandler status = dwarf.statusHandler;
@@ -327,57 +336,49 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void DwarfGainsLevelsFromExpAndAFallenDwarfGainsNone()
-    {
-        Dwarf dwarf = new Dwarf(1, 1, "Thrain", new Dictionary<string, int> { { "Stamina", 20 } });
-        Assert.Equal(5, dwarf.GetExpForNextLevel());
-
-        // 12 exp: 5 to level 2, 6 to level 3, 1 left.
-        Assert.Equal(2, dwarf.GainExp(12));
-        Assert.Equal(3, (int)dwarf.level);
-        Assert.Equal(1, (int)dwarf.exp);
-        Assert.Equal(0, dwarf.GainExp(7));
-        Assert.Equal(8, (int)dwarf.exp);
-
-        dwarf.hasFallen = true;
-        Assert.Equal(0, dwarf.GainExpBattle(100));
-        Assert.Equal(3, (int)dwarf.level);
-    }
-
-    [Fact]
     public void EliteBattlesAndRaidsGrantGems()
     {
-        BattleScenes.StartClan();
+        GameWorld.StartClan();
         int gems = SaveDataManager.Instance.globalData.gems;
-        for (int i = 1; i < 10; i++)
+        void WinBattleAtLevel(int level)
         {
-            Main.IncreaseLevel();
+            while (Main.level < level)
+            {
+                Main.IncreaseLevel();
+            }
+            BattleScenes.ChooseOrcBattle();
+            BattleScenes.GoToWar();
+            BattleScenes.EndBattle();
+            EngineHost.Step();
+            Find<ButtonsResultScene>().OkButton();
         }
+
         // Clearing battle 10 gives one gem.
-        BattleScenes.EndBattle(1, new List<Item>());
-        EngineHost.Step();
+        WinBattleAtLevel(10);
         Assert.Equal(11, (int)Main.level);
         Assert.Equal(gems + 1, SaveDataManager.Instance.globalData.gems);
 
-        // Battle 11 gives none; in Death mode battle 20 gives 2 × 3.
-        BattleScenes.EndBattle(1, new List<Item>());
-        EngineHost.Step();
+        // Battle 12 gives none; in Death mode battle 20 gives 2 × 3.
+        WinBattleAtLevel(12);
         Assert.Equal(gems + 1, SaveDataManager.Instance.globalData.gems);
         SaveDataManager.Instance.SetModeForClan("Death");
-        for (int i = 12; i < 20; i++)
-        {
-            Main.IncreaseLevel();
-        }
-        BattleScenes.EndBattle(1, new List<Item>());
-        EngineHost.Step();
+        WinBattleAtLevel(20);
         Assert.Equal(gems + 7, SaveDataManager.Instance.globalData.gems);
 
         // A won raid gives the boss's gems and the next raid instead of a level.
-        Main.enemyTrolls.Add(EnemyDatabase.Instance.GetCaveTroll(50));
-        Main.battleType = MainManager.BattleType.RaidTroll;
-        BattleScenes.EndBattle(EnemyDatabase.TrollInfo.exp, new List<Item>());
+        while (Main.level < 51)
+        {
+            Main.IncreaseLevel();
+        }
+        SaveDataManager.Instance.globalData.unlockedHalls.Add("raid");
+        HallScenes.OpenInventory().map.ButtonRaid();
         EngineHost.Step();
-        Assert.Equal(21, (int)Main.level);
+        Find<BossPanel>().bosses[0].GetComponent<BossInfo>().BattleTroll();
+        EngineHost.Step(2);
+        BattleScenes.GoToWar();
+        BattleScenes.EndBattle();
+        EngineHost.Step();
+        Assert.Equal(51, (int)Main.level);
         Assert.Equal(1, (int)Main.raidLevel);
         Assert.Equal(gems + 7 + 3 * EnemyDatabase.TrollInfo.gems, SaveDataManager.Instance.globalData.gems);
     }

@@ -76,19 +76,13 @@ public static class GameWorld
     }
 
     /// <summary>
-    /// A booted world with a new clan in the slot, as SaveSlot.StartGameButton and NewClan set it
-    /// up, without the slot screen.
+    /// A fresh program booted to the title with every scene's builder registered, and a new Glory clan
+    /// started from the slot's buttons: the map is loaded.
     /// </summary>
     public static void StartClan(int slot = 1)
     {
-        Boot();
-        MainManager.Instance.saveSlotID = slot;
-        MainManager.Instance.UseRetreatCharges();
-        MainManager.Instance.IncreaseRetreatCharges(1);
-        SkillTreeManager.Instance.Init(slot);
-        MainManager.Instance.Reset();
-        SaveDataManager.Instance.Reset(slot);
-        SaveDataManager.Instance.SetModeForClan("Glory");
+        TitleScenes.Boot();
+        TitleScenes.StartClan(slot);
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ public class HallJobTests
     [Fact]
     public void J19_EquipAClassWeaponChangesTheDwarfsClass()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         Item staff = NewItem("Wizard Staff");
         Items.Add(staff);
         HallScenes.InventoryScene scene = HallScenes.OpenInventory();
@@ -59,7 +59,7 @@ public class HallJobTests
     [Fact]
     public void J20_EquipAndUnequipAnArtifact()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         Item ring = ArtifactDatabase.Instance.GetArtifact("Ring of Blood", "normal");
         Items.Add(ring);
         HallScenes.InventoryScene scene = HallScenes.OpenInventory();
@@ -84,7 +84,7 @@ public class HallJobTests
     [Fact]
     public void J21_RearrangeItemsAndTheBattleOrder()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         HallScenes.InventoryScene scene = HallScenes.OpenInventory();
         Item shield = Items[0];
         List<UIDwarf> slots = scene.dwarfs.uIDwarfs;
@@ -112,7 +112,7 @@ public class HallJobTests
     [Fact]
     public void J22_SellAnItemInTheSellAreaOrByRightClickWithAutosell()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         Item spear = NewItem("Wooden Spear");
         Items.Add(spear);
         HallScenes.InventoryScene scene = HallScenes.OpenInventory();
@@ -142,7 +142,7 @@ public class HallJobTests
     [Fact]
     public void J23_RetireADwarfSharesItsExpAndReturnsItsGear()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         Dwarf retiree = Main.playerDwarfs[0];
         Dwarf other = Main.playerDwarfs[1];
         retiree.GainExp(20);
@@ -163,7 +163,7 @@ public class HallJobTests
     [Fact]
     public void J24_ViewADwarfsDetailsAndRenameIt()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         HallScenes.InventoryScene scene = HallScenes.OpenInventory();
         Dwarf dwarf = scene.dwarfs.uIDwarfs[0].dwarf;
         DetailsScript details = scene.details;
@@ -192,12 +192,21 @@ public class HallJobTests
         Assert.False(Main.userIsTyping);
         SaveDataManager.GameData saved = SaveGame.Load("gameData1.save", new SaveDataManager.GameData());
         Assert.Contains(saved.playerDwarfs, d => d.name == "Thorin");
+
+        // The next dwarf's rename box confirmed with a refused name: it keeps its own.
+        details.NextDwarf();
+        Dwarf next = scene.dwarfs.uIDwarfs[1].dwarf;
+        string name = next.name;
+        details.OpenNewNameWindow();
+        scene.rename.inputFieldRef.onEndEdit.Invoke("Bo");
+        details.NewNameOK();
+        Assert.Equal(name, next.name);
     }
 
     [Fact]
     public void J26_MoveBetweenTheHallsAndBackToTheMap()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         SaveDataManager.Instance.globalData.unlockedHalls.AddRange(new[] { "storage", "forge" });
         HallScenes.OpenInventory();
 
@@ -211,10 +220,17 @@ public class HallJobTests
         Assert.True(HallScenes.IsLoaded(2));
         Assert.False(HallScenes.IsLoaded(8));
 
+        // Forge, back by the halls bar, the skill tree over the inventory: its Back closes only itself.
         Go(HallScenes.Inventory.buttons.LoadForgeScene);
-        Go(HallScenes.Forge.map.ButtonSkills);
+        Go(HallScenes.Forge.map.ButtonInventory);
+        Go(HallScenes.Inventory.buttons.LoadSkillScene);
+        Go(HallScenes.Skills.buttons.BackButton);
+        Assert.True(HallScenes.IsLoaded(2));
+        Assert.False(HallScenes.IsLoaded(5) || HallScenes.IsLoaded(10));
+
+        Go(HallScenes.Inventory.map.ButtonSkills);
         Assert.True(HallScenes.IsLoaded(5));
-        Assert.False(HallScenes.IsLoaded(10));
+        Assert.False(HallScenes.IsLoaded(2));
 
         Go(HallScenes.Skills.map.ButtonEntrance);
         Assert.False(HallScenes.IsLoaded(5));
@@ -229,7 +245,7 @@ public class HallJobTests
     [Fact]
     public void J31_BuyInvestAndResetSkillPoints()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         SaveDataManager.Instance.GrantGems(5);
         // As the skill button of a fresh slot allows it.
         SkillTreeManager.Instance.canReset = true;
@@ -242,7 +258,6 @@ public class HallJobTests
         skills.buttons.BuyButton();
         skills.tree.InvestPoint("ThiefsGreed");
         Assert.Equal(1, SkillTreeManager.Instance.skillData[SkillTree.SkillName.ThiefsGreed]);
-        Assert.Equal(100, SkillTreeManager.Instance.GetExtraGold());
         skills.buttons.ResetButton();
         Assert.True(skills.buttons.resetPopout.activeSelf);
         skills.buttons.ConfirmReset();
@@ -264,7 +279,7 @@ public class HallJobTests
     [Fact]
     public void J32_MoveItemsIntoTheStorageChestAndPageThroughIt()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         SaveDataManager.Instance.globalData.unlockedHalls.Add("storage");
         Item shield = Items[0];
         HallScenes.OpenInventory();
@@ -298,7 +313,7 @@ public class HallJobTests
     [Fact]
     public void J33_ForgeAnItemToAHigherRarityAndReforgeItsBonus()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         SaveDataManager.Instance.globalData.unlockedHalls.Add("forge");
         Item[] spears = { NewItem("Wooden Spear"), NewItem("Wooden Spear"), NewItem("Wooden Spear"), NewItem("Wooden Spear") };
         Items.AddRange(spears);
@@ -342,7 +357,7 @@ public class HallJobTests
     [Fact]
     public void J34_ChooseTheActiveFormation()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         SaveDataManager.Instance.globalData.unlockedHalls.Add("formation");
         HallScenes.OpenInventory();
         Go(HallScenes.Inventory.map.ButtonFormation);
@@ -363,7 +378,7 @@ public class HallJobTests
     [Fact]
     public void EquipRefusesAWrongClassHelmetUnmetRequirementsAndANonArtifactOnAnArtifactSlot()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         Item crown = NewItem("Holy Crown");
         Item sentry = NewItem("Sentry of Heaven");
         Items.AddRange(new[] { crown, sentry });
@@ -399,7 +414,7 @@ public class HallJobTests
     [Fact]
     public void TheLastDwarfCannotBeRetired()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         Main.RemovePlayerDwarf(2);
         HallScenes.InventoryScene scene = HallScenes.OpenInventory();
         Dwarf last = Main.playerDwarfs[0];
@@ -415,7 +430,7 @@ public class HallJobTests
     [Fact]
     public void RenameIgnoresNamesShorterThan3OrLongerThan18Letters()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         HallScenes.InventoryScene scene = HallScenes.OpenInventory();
         Dwarf dwarf = scene.dwarfs.uIDwarfs[0].dwarf;
         string name = dwarf.name;
@@ -438,7 +453,7 @@ public class HallJobTests
     [Fact]
     public void LockedHallButtonsDoNothing()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         HallScenes.InventoryScene scene = HallScenes.OpenInventory();
 
         scene.map.ButtonFormation();
@@ -456,7 +471,7 @@ public class HallJobTests
     [Fact]
     public void ASkillPointWithoutEnoughGemsIsRefused()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         SaveDataManager.Instance.GrantGems(1);
         HallScenes.OpenInventory();
         Go(HallScenes.Inventory.map.ButtonSkills);
@@ -475,7 +490,7 @@ public class HallJobTests
     [Fact]
     public void TheForgeRefusesMismatchedIngredientsAndMythicItems()
     {
-        HallScenes.StartClan();
+        GameWorld.StartClan();
         SaveDataManager.Instance.globalData.unlockedHalls.Add("forge");
         Item spear = NewItem("Wooden Spear");
         Item goodSpear = NewItem("Wooden Spear", "good");

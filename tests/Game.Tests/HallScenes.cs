@@ -80,18 +80,6 @@ public static class HallScenes
     public static ForgeScene Forge;
     public static FormationScene Formation;
 
-    /// <summary>
-    /// A fresh world with a new clan in the slot as SaveSlot.StartGameButton and NewClan set it up,
-    /// the halls' builders registered and the map (scene 3, built by nobody here) loaded.
-    /// </summary>
-    public static void StartClan(int slot = 1)
-    {
-        GameWorld.StartClan(slot);
-        RegisterBuilders();
-        SceneManager.LoadScene((int)MainManager.Scenes.MAP);
-        EngineHost.Step();
-    }
-
     public static void RegisterBuilders()
     {
         GameWorld.OnSceneLoaded(InventoryIndex, () => BuildInventory());
@@ -102,11 +90,11 @@ public static class HallScenes
     }
 
     /// <summary>
-    /// Battle preparation over the map, as the "check dwarves" button and a battle card load it.
+    /// Battle preparation over the map, by the map's "check dwarves" button.
     /// </summary>
     public static InventoryScene OpenInventory()
     {
-        SceneManager.LoadScene(InventoryIndex, LoadSceneMode.Additive);
+        MapScene.Current.checkButton.CheckDwarves();
         EngineHost.Step();
         return Inventory;
     }

@@ -136,13 +136,13 @@ public class MapJobTests
         GameWorld.StartClan();
         MapScene map = MapScene.Open();
         int card = map.Deal(0);
-        GameWorld.OnSceneLoaded(2, () => { });
         int army = map.cards[card].uIEnemys.Sum(enemy => enemy.enemyAmount);
 
         MapScene.Click(map.events[card]);
         EngineHost.Step(2);
 
         Assert.True(SceneManager.GetSceneByBuildIndex(2).isLoaded);
+        Assert.Equal("prepare for battle", HallScenes.Inventory.headline.text);
         Assert.True(MainManager.Instance.battleChosen);
         Assert.Equal(MainManager.BattleType.Orc, MainManager.Instance.battleType);
         Assert.True(army > 0);

@@ -178,7 +178,7 @@ public class MapScene
         eventButton.cardSpriteBattleSelected = Sprite("CardBattleSelected");
 
         // The enemy previews are built while the card's face is hidden, so their panel sits beside it.
-        card.characterPanel = FirstScene.Node(cardObject.transform, "CharacterPanel").transform;
+        card.characterPanel = FirstScene.Node(cardObject.transform, "EnemyPanel").transform;
         eventButton.cardObjects = FirstScene.Node(cardObject.transform, "CardObjects");
         Transform objects = eventButton.cardObjects.transform;
         card.cardNameText = FirstScene.Text(objects, "CardNameText");

@@ -53,30 +53,31 @@ public class SteamJobTests
     public void J7_RetiringAClanFromThePauseMenuOrItsSlotSubmitsItsScoreToItsBoard()
     {
         SteamScenes.Boot();
-        SteamScenes.Clan("Death", 8, desertions: 1, slot: 2);
-        SteamScenes.Clan("Glory", 12);
-        // The pause overlay over the map (not built here).
-        SceneManager.LoadScene((int)MainManager.Scenes.MAP);
-        SceneManager.LoadScene(6, LoadSceneMode.Additive);
+        SteamScenes.Clan("Glory", 8, desertions: 1, slot: 3);
+        SteamScenes.Clan("Death", 12);
+        // The pause key on the map opens the overlay.
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Step();
+        EngineHost.ReleaseKey(KeyCode.Escape);
         EngineHost.Step();
 
         TitleScenes.Options.pauseMenu.RetireClan();
         EngineHost.Step();
         Assert.True(SceneManager.GetSceneByBuildIndex(0).isLoaded);
-        Assert.Equal(new int?[] { null, null, 11, null }, SteamScenes.PlayerScores());
+        Assert.Equal(new int?[] { 11, null, null, null }, SteamScenes.PlayerScores());
 
         TitleScenes.OpenClanScreen();
-        HighscoreTable table = SteamScenes.Table;
-        table.NextButton();
-        table.NextButton();
         EngineHost.Step();
-        Assert.Equal(TopRow("Player", 11), table.highscoreText.text);
+        Assert.Equal(TopRow("Player", 11), SteamScenes.Table.highscoreText.text);
 
-        SaveSlot slot = TitleScenes.Clan.slots[1];
-        slot.ResetClanButton();
-        TitleScenes.Clan.retirePopout.ConfirmRetire();
-        EngineHost.Step();
-        Assert.Equal(new int?[] { null, 7, 11, null }, SteamScenes.PlayerScores());
+        // Slot 3's clan, then the never-played slot 2, which has no score to submit.
+        foreach (int slot in new[] { 3, 2 })
+        {
+            TitleScenes.Clan.slots[slot - 1].ResetClanButton();
+            TitleScenes.Clan.retirePopout.ConfirmRetire();
+            EngineHost.Step();
+        }
+        Assert.Equal(new int?[] { 11, null, null, 7 }, SteamScenes.PlayerScores());
     }
 
     [Fact]
@@ -84,41 +85,41 @@ public class SteamJobTests
     {
         SteamScenes.Boot();
         SteamScenes.Clan("Death", 15);
-        GameWorld.OnSceneLoaded(BattleScenes.ResultsIndex, BattleScenes.Results);
         MainManager main = MainManager.Instance;
 
         // To War counts a desertion, the results take it back.
-        BattleScenes.ChooseOrcBattle(6);
-        SaveDataManager.Instance.DeserterCounter(1);
+        int kills = BattleScenes.ChooseOrcBattle();
+        BattleScenes.GoToWar();
         main.SetPlayerDwarfHasFallen(main.playerDwarfs[1].id);
-        BattleScenes.EndBattle(6, new List<Item> { ItemHelpers.Instance.GetItem("Battle Axe", "normal") });
+        BattleScenes.EndBattle(ItemHelpers.Instance.GetItem("Battle Axe", "normal"));
         EngineHost.Step(2);
         Assert.Equal(new int?[] { 14, null, null, null }, SteamScenes.PlayerScores());
         Object.FindObjectOfType<ButtonsResultScene>().OkButton();
 
-        BattleScenes.ChooseOrcBattle(6);
-        SaveDataManager.Instance.DeserterCounter(1);
+        // A lost battle counts no kills.
+        BattleScenes.ChooseOrcBattle();
+        BattleScenes.GoToWar();
         main.SetPlayerDwarfHasFallen(main.playerDwarfs[0].id);
-        BattleScenes.EndBattle(0, new List<Item>());
+        BattleScenes.EndBattle();
         EngineHost.Step(2);
 
         Assert.Equal(new int?[] { 15, null, null, null }, SteamScenes.PlayerScores());
         string[] names = { "killsOrcs", "deathsDwarves", "lootAcquired", "battlesWon" };
-        Assert.Equal(new[] { 6, 2, 1, 1 }, names.Select(name => SteamUserStats.GetStat(name, out int value) ? value : -1));
+        Assert.Equal(new[] { kills, 2, 1, 1 }, names.Select(name => SteamUserStats.GetStat(name, out int value) ? value : -1));
     }
 
     [Fact]
     public void ScoresGoToTheBoardOfTheClansModeAndDesertions()
     {
         SteamScenes.Boot();
-        SteamScenes.Clan("Death", 5);
-        SaveDataManager.Instance.SaveHighscores();
-        SteamScenes.Clan("Death", 6, desertions: 1);
-        SaveDataManager.Instance.SaveHighscores();
-        SteamScenes.Clan("Glory", 7);
-        SaveDataManager.Instance.SaveHighscores();
-        SteamScenes.Clan("Glory", 8, desertions: 2);
-        SaveDataManager.Instance.SaveHighscores();
+        foreach ((string mode, int slot) in new[] { ("Death", 1), ("Glory", 2) })
+        {
+            SteamScenes.Clan(mode, mode == "Death" ? 5 : 7, slot: slot);
+            SaveDataManager.Instance.SaveHighscores();
+            SaveDataManager.Instance.DeserterCounter(1);
+            MainManager.Instance.IncreaseLevel();
+            SaveDataManager.Instance.SaveHighscores();
+        }
         EngineHost.Step();
 
         Assert.Equal(new int?[] { 4, 5, 6, 7 }, SteamScenes.PlayerScores());
@@ -131,12 +132,12 @@ public class SteamJobTests
         SteamScenes.Clan("Death", 1);
         SaveDataManager.Instance.SaveHighscores();
 
-        SteamScenes.Clan("Glory", 9);
+        SteamScenes.Clan("Glory", 9, slot: 2);
         SaveDataManager.Instance.LeaderboardsOnOff();
         SaveDataManager.Instance.SaveHighscores();
         SaveDataManager.Instance.LeaderboardsOnOff();
 
-        SteamScenes.Clan("Death", 9);
+        SteamScenes.Clan("Death", 9, slot: 3);
         // A stat edited in memory; Death mode saves on the next spend and the item's checksum fails.
         Item shield = MainManager.Instance.playerItems[0];
         shield.stats[shield.stats.Keys.First()] += 50;
@@ -155,8 +156,8 @@ public class SteamJobTests
         SteamScenes.Clan("Glory", 21);
         Item[] spears = Enumerable.Range(0, 4).Select(i => ItemHelpers.Instance.GetItem("Wooden Spear", "good")).ToArray();
         MainManager.Instance.playerItems.AddRange(spears);
-        GameWorld.OnSceneLoaded(HallScenes.ForgeIndex, () => HallScenes.BuildForge());
-        SceneManager.LoadScene(HallScenes.ForgeIndex, LoadSceneMode.Additive);
+        SaveDataManager.Instance.globalData.unlockedHalls.Add("forge");
+        HallScenes.OpenInventory().map.ButtonForge();
         EngineHost.Step();
         HallScenes.ForgeScene forge = HallScenes.Forge;
         UIItemForge[] slots = { forge.anvil, forge.ingredients[0], forge.ingredients[1], forge.ingredients[2] };

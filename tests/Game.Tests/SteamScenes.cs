@@ -12,8 +12,8 @@ public static class SteamScenes
     public static HighscoreTable Table;
 
     /// <summary>
-    /// A fresh program on the title (the first scene's managers and title menu; scenes 0, 6 and 9
-    /// built on load by TitleScenes, scene 9 with the highscore table too) with Steam's first
+    /// A fresh program on the title (the first scene's managers and title menu; every scene built on
+    /// load as TitleScenes registers them, scene 9 with the highscore table too) with Steam's first
     /// answers in: the four boards found and their thresholds read (one Steam round trip each, a
     /// few frames), the stats received. steamHolds puts on Steam what earlier sessions left there.
     /// </summary>
@@ -49,16 +49,12 @@ public static class SteamScenes
     }
 
     /// <summary>
-    /// A new clan in the slot as SaveSlot.StartGameButton and NewClan start it, played to the given
-    /// battle with that many desertions, and saved as the results screen saves it.
+    /// A new clan started from the slot's buttons (TitleScenes.StartClan), played to the given battle
+    /// with that many desertions, and saved as the results screen saves it. Leaves the map loaded.
     /// </summary>
     public static void Clan(string mode, int battle, int desertions = 0, int slot = 1)
     {
-        MainManager.Instance.saveSlotID = slot;
-        SkillTreeManager.Instance.Init(slot);
-        MainManager.Instance.Reset();
-        SaveDataManager.Instance.Reset(slot);
-        SaveDataManager.Instance.SetModeForClan(mode);
+        TitleScenes.StartClan(slot, mode);
         for (int i = 0; i < desertions; i++)
         {
             SaveDataManager.Instance.DeserterCounter(1);

@@ -18,10 +18,10 @@ public class TitleJobTests
         EngineHost.ReleaseKey(key);
     }
 
-    /// <summary>The map's menu button (scene 3, not built here) opens the overlay over the map.</summary>
+    /// <summary>The pause key on the map opens the overlay over it.</summary>
     private static void OpenOverlayInGame()
     {
-        SceneManager.LoadScene(6, LoadSceneMode.Additive);
+        Press(KeyCode.Escape);
         EngineHost.Step();
     }
 
@@ -49,7 +49,7 @@ public class TitleJobTests
         MainManager main = MainManager.Instance;
         Assert.True(main.showTutorial);
         Assert.Equal(1, main.saveSlotID);
-        Assert.Equal(500 + SkillTreeManager.Instance.GetExtraGold(), (int)main.gold);
+        Assert.Equal(500, (int)main.gold);
         Assert.Equal(2, main.playerDwarfs.Count);
         Assert.Equal("Golden Shield", main.playerItems.Single().title);
         Assert.Equal(0, main.GetRetreatCharges());
@@ -60,10 +60,10 @@ public class TitleJobTests
     }
 
     [Fact]
-    public void J2_ContinueRestoresTheSavedClanAfterARestart()
+    public void J2_ContinueRestoresTheSavedClanAfterARestartAndADeathClanKeepsWhatItPaidFor()
     {
         TitleScenes.Boot();
-        TitleScenes.SaveClanAtLevel(1, 7, 1234);
+        TitleScenes.SaveClanAtLevel(1, 7, 9000, "Death");
         TitleScenes.Boot(EngineHost.PersistentDataPath);
 
         TitleScenes.OpenClanScreen();
@@ -71,13 +71,49 @@ public class TitleJobTests
         Assert.Equal("<color=yellow>battle 7</color>", slot.startButtonText.text);
         Assert.Equal("deserted battles0\ndwarves2/10", slot.infoText.text);
         slot.StartGameButton();
+        EngineHost.Step(40);
 
         Assert.True(Loaded(3));
         MainManager main = MainManager.Instance;
         Assert.Equal(7, (int)main.level);
-        Assert.Equal(1234, (int)main.gold);
+        Assert.Equal(9000, (int)main.gold);
         Assert.Equal(new[] { 1, 2 }, main.playerDwarfs.Select(dwarf => dwarf.id));
         Assert.Equal("Golden Shield", main.playerItems.Single().title);
+
+        // Death mode saves on each spend: after each purchase, Return to main and Continue keep it.
+        void ReturnAndContinue(System.Action buy)
+        {
+            buy();
+            string[] owned = main.playerItems.Select(item => item.title).ToArray();
+            (int gold, int tier) = (main.gold, main.shopTier);
+            OpenOverlayInGame();
+            TitleScenes.Options.pauseMenu.ReturnToMainButton();
+            EngineHost.Step();
+            TitleScenes.OpenClanScreen().slots[0].StartGameButton();
+            EngineHost.Step(40);
+            Assert.Equal(owned, main.playerItems.Select(item => item.title));
+            Assert.Equal((gold, tier), ((int)main.gold, (int)main.shopTier));
+        }
+        ReturnAndContinue(() =>
+        {
+            MapScene.Click(MapScene.Current.events[MapScene.Current.Deal(1)]);
+            EngineHost.Step(60);
+        });
+        ReturnAndContinue(() =>
+        {
+            MapScene.Current.shopClick.Invoke();
+            EngineHost.Step(20);
+            MapScene.Current.shop.ShopUpgrade();
+        });
+        ReturnAndContinue(() =>
+        {
+            SkillTreeManager.Instance.skillData[SkillTree.SkillName.Paladin] = 1;
+            MapScene.Current.shopClick.Invoke();
+            EngineHost.Step(20);
+            MapScene.Current.advancedItems[0].BuyItem();
+        });
+        Assert.Equal(3, main.playerItems.Count);
+        Assert.Equal(2, (int)main.shopTier);
     }
 
     [Fact]
@@ -283,9 +319,7 @@ public class TitleJobTests
     public void TheModeCannotChangeOnAStartedClan()
     {
         TitleScenes.Boot();
-        TitleScenes.OpenClanScreen();
-        TitleScenes.Clan.slots[0].ModeButton();
-        TitleScenes.SaveClanAtLevel(1, 7, 1234);
+        TitleScenes.SaveClanAtLevel(1, 7, 1234, "Death");
 
         // In game the options show the clan's mode and ChangeMode does nothing.
         OpenOverlayInGame();

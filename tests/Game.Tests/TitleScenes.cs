@@ -36,8 +36,8 @@ public static class TitleScenes
     public static OptionsOverlay Options;
 
     /// <summary>
-    /// A fresh world booted into the title: the first scene's managers and title menu, the builders of
-    /// scenes 0, 6 and 9 registered, one frame stepped. With a data folder, the saves of an earlier
+    /// A fresh world booted into the title: the first scene's managers and title menu, every scene's
+    /// builder registered, one frame stepped. With a data folder, the saves of an earlier
     /// session are kept (a restart of the game).
     /// </summary>
     public static void Boot(string dataPath = null)
@@ -53,9 +53,15 @@ public static class TitleScenes
         EngineHost.Step();
     }
 
-    /// <summary>Registers the builders of scenes 0 (loaded again after return / retire / game over), 6 and 9.</summary>
+    /// <summary>
+    /// Registers the builders of scenes 0 (loaded again after return / retire / game over), 6 and 9, and
+    /// those of the map, the halls and the battle.
+    /// </summary>
     public static void Register()
     {
+        GameWorld.OnSceneLoaded(MapScene.BuildIndex, () => MapScene.Current = MapScene.Build());
+        HallScenes.RegisterBuilders();
+        BattleScenes.RegisterBuilders();
         GameWorld.OnSceneLoaded(0, () =>
         {
             FirstScene.BuildManagers();
@@ -155,21 +161,46 @@ public static class TitleScenes
     }
 
     /// <summary>
-    /// A clan saved in a slot as after some battles: a new clan started from the slot (the clan screen
-    /// opened unless it is open, tutorial declined), then the level and gold it reached, saved as the
-    /// results screen does. Leaves the map loaded.
+    /// A new clan started as the player starts one: from the map back to the title by the pause key and
+    /// Return to main, the clan screen opened unless it is open, the slot's mode button pressed for a
+    /// Death clan, its Start button, the tutorial declined. Leaves the map loaded.
     /// </summary>
-    public static void SaveClanAtLevel(int slot, int level, int gold)
+    public static void StartClan(int slot = 1, string mode = "Glory")
     {
+        if (SceneManager.GetSceneByBuildIndex(MapScene.BuildIndex).isLoaded)
+        {
+            KeyCode pause = SaveDataManager.Instance.playerSettings.keybindings["PauseKey"];
+            EngineHost.PressKey(pause);
+            EngineHost.Step();
+            EngineHost.ReleaseKey(pause);
+            EngineHost.Step();
+            Options.pauseMenu.ReturnToMainButton();
+            EngineHost.Step();
+        }
         if (!SceneManager.GetSceneByBuildIndex((int)MainManager.Scenes.SAVE_SLOT).isLoaded)
         {
             OpenClanScreen();
         }
-        Clan.slots[slot - 1].StartGameButton();
+        SaveSlot saveSlot = Clan.slots[slot - 1];
+        if (!saveSlot.modeButtonText.text.Contains(mode.ToLower()))
+        {
+            saveSlot.ModeButton();
+        }
+        saveSlot.StartGameButton();
         if (Clan.tutorialPopout.gameObject.activeSelf)
         {
             Clan.tutorialPopout.DeclineTutorial();
         }
+        EngineHost.Step();
+    }
+
+    /// <summary>
+    /// A clan saved in a slot as after some battles: a new clan started from the slot, then the level
+    /// and gold it reached, saved as the results screen does. Leaves the map loaded.
+    /// </summary>
+    public static void SaveClanAtLevel(int slot, int level, int gold, string mode = "Glory")
+    {
+        StartClan(slot, mode);
         MainManager.Instance.level = level;
         MainManager.Instance.gold = gold;
         SaveDataManager.Instance.SaveProgress();
