@@ -66,16 +66,6 @@ public static class GameWorld
     }
 
     /// <summary>
-    /// A fresh world with the first scene's persistent managers awake and one frame stepped.
-    /// </summary>
-    public static void Boot()
-    {
-        Reset();
-        FirstScene.BuildManagers();
-        EngineHost.Step();
-    }
-
-    /// <summary>
     /// A fresh program booted to the title with every scene's builder registered, and a new Glory clan
     /// started from the slot's buttons: the map is loaded.
     /// </summary>

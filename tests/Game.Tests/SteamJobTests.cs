@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using BayatGames.SaveGameFree;
 using Steamworks;
@@ -55,13 +54,7 @@ public class SteamJobTests
         SteamScenes.Boot();
         SteamScenes.Clan("Glory", 8, desertions: 1, slot: 3);
         SteamScenes.Clan("Death", 12);
-        // The pause key on the map opens the overlay.
-        EngineHost.PressKey(KeyCode.Escape);
-        EngineHost.Step();
-        EngineHost.ReleaseKey(KeyCode.Escape);
-        EngineHost.Step();
-
-        TitleScenes.Options.pauseMenu.RetireClan();
+        TitleScenes.OpenOverlayInGame().pauseMenu.RetireClan();
         EngineHost.Step();
         Assert.True(SceneManager.GetSceneByBuildIndex(0).isLoaded);
         Assert.Equal(new int?[] { 11, null, null, null }, SteamScenes.PlayerScores());

@@ -18,13 +18,6 @@ public class TitleJobTests
         EngineHost.ReleaseKey(key);
     }
 
-    /// <summary>The pause key on the map opens the overlay over it.</summary>
-    private static void OpenOverlayInGame()
-    {
-        Press(KeyCode.Escape);
-        EngineHost.Step();
-    }
-
     [Fact]
     public void J1_NewClanInDeathModeWithTheTutorialReachesTheMap()
     {
@@ -86,8 +79,7 @@ public class TitleJobTests
             buy();
             string[] owned = main.playerItems.Select(item => item.title).ToArray();
             (int gold, int tier) = (main.gold, main.shopTier);
-            OpenOverlayInGame();
-            TitleScenes.Options.pauseMenu.ReturnToMainButton();
+            TitleScenes.OpenOverlayInGame().pauseMenu.ReturnToMainButton();
             EngineHost.Step();
             TitleScenes.OpenClanScreen().slots[0].StartGameButton();
             EngineHost.Step(40);
@@ -144,7 +136,7 @@ public class TitleJobTests
     {
         TitleScenes.Boot();
         TitleScenes.SaveClanAtLevel(1, 7, 1234);
-        OpenOverlayInGame();
+        TitleScenes.OpenOverlayInGame();
         Assert.True(TitleScenes.Options.retireButton.gameObject.activeSelf);
 
         TitleScenes.Options.pauseMenu.RetireClan();
@@ -278,7 +270,7 @@ public class TitleJobTests
         Assert.False(Loaded(6));
 
         TitleScenes.SaveClanAtLevel(1, 2, 500);
-        OpenOverlayInGame();
+        TitleScenes.OpenOverlayInGame();
         TitleScenes.Options.pauseMenu.ReturnToMainButton();
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.False(Loaded(3) || Loaded(6));
@@ -322,7 +314,7 @@ public class TitleJobTests
         TitleScenes.SaveClanAtLevel(1, 7, 1234, "Death");
 
         // In game the options show the clan's mode and ChangeMode does nothing.
-        OpenOverlayInGame();
+        TitleScenes.OpenOverlayInGame();
         TitleScenes.Options.settings.ChangeMode();
         Assert.Equal("Death", TitleScenes.Options.settings.modeText.text);
         Assert.Equal("Glory", SaveDataManager.Instance.playerSettings.mode);

@@ -160,6 +160,17 @@ public static class TitleScenes
         return options;
     }
 
+    /// <summary>The pause key on the map opens the overlay (scene 6) over it.</summary>
+    public static OptionsOverlay OpenOverlayInGame()
+    {
+        KeyCode pause = SaveDataManager.Instance.playerSettings.keybindings["PauseKey"];
+        EngineHost.PressKey(pause);
+        EngineHost.Step();
+        EngineHost.ReleaseKey(pause);
+        EngineHost.Step();
+        return Options;
+    }
+
     /// <summary>
     /// A new clan started as the player starts one: from the map back to the title by the pause key and
     /// Return to main, the clan screen opened unless it is open, the slot's mode button pressed for a
@@ -169,12 +180,7 @@ public static class TitleScenes
     {
         if (SceneManager.GetSceneByBuildIndex(MapScene.BuildIndex).isLoaded)
         {
-            KeyCode pause = SaveDataManager.Instance.playerSettings.keybindings["PauseKey"];
-            EngineHost.PressKey(pause);
-            EngineHost.Step();
-            EngineHost.ReleaseKey(pause);
-            EngineHost.Step();
-            Options.pauseMenu.ReturnToMainButton();
+            OpenOverlayInGame().pauseMenu.ReturnToMainButton();
             EngineHost.Step();
         }
         if (!SceneManager.GetSceneByBuildIndex((int)MainManager.Scenes.SAVE_SLOT).isLoaded)
