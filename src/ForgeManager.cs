@@ -132,6 +132,10 @@ public class ForgeManager : MonoBehaviour
             // Upgrade runs after the panel switch so the upgrade panel reads the upgraded item
             // when it builds its options.
             anvilItem.UpgradeItem();
+            // ReduceGold saved a Death clan before the ingredients were used and the item upgraded,
+            // so it is saved again.
+            if (SaveDataManager.Instance.GetModeForClan() == "Death")
+                SaveDataManager.Instance.SaveProgress();
             UpdateGoldText();
         }
     }

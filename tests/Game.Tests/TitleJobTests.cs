@@ -106,6 +106,28 @@ public class TitleJobTests
         });
         Assert.Equal(3, main.playerItems.Count);
         Assert.Equal(2, (int)main.shopTier);
+
+        // A forge upgrade: four rare hats, one hammered on the anvil, a bonus card picked.
+        ReturnAndContinue(() =>
+        {
+            SaveDataManager.Instance.globalData.unlockedHalls.Add("forge");
+            for (int i = 0; i < 4; i++)
+                main.playerItems.Add(ItemHelpers.Instance.GetItem("Wizard Hat", "rare"));
+            HallScenes.OpenInventory().map.ButtonForge();
+            EngineHost.Step();
+            HallScenes.ForgeScene forge = HallScenes.Forge;
+            UIItemForge[] targets = { forge.anvil, forge.ingredients[0], forge.ingredients[1], forge.ingredients[2] };
+            foreach (UIItemForge target in targets)
+            {
+                HallScenes.ClickArea(forge.items.uIItems.Find(slot => slot.item?.title == "Wizard Hat"));
+                HallScenes.ClickArea(target);
+            }
+            forge.forge.HammerButton();
+            EngineHost.Step(60);
+            forge.cards[0].OnPointerClick(HallScenes.Click());
+            EngineHost.Step(150);
+        });
+        Assert.Equal("epic", main.playerItems.Single(item => item.title == "Wizard Hat").rarity);
     }
 
     [Fact]
