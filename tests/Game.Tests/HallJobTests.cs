@@ -317,18 +317,8 @@ public class HallJobTests
         SaveDataManager.Instance.globalData.unlockedHalls.Add("forge");
         Item[] spears = { NewItem("Wooden Spear"), NewItem("Wooden Spear"), NewItem("Wooden Spear"), NewItem("Wooden Spear") };
         Items.AddRange(spears);
-        HallScenes.OpenInventory();
-        Go(HallScenes.Inventory.map.ButtonForge);
-        HallScenes.ForgeScene scene = HallScenes.Forge;
         int gold = Gold;
-
-        ClickItem(scene.items, spears[0]);
-        HallScenes.ClickArea(scene.anvil);
-        for (int i = 0; i < 3; i++)
-        {
-            ClickItem(scene.items, spears[i + 1]);
-            HallScenes.ClickArea(scene.ingredients[i]);
-        }
+        HallScenes.ForgeScene scene = HallScenes.OpenForge(spears);
         Assert.Equal(Color.green, scene.forge.hammerButtonText.color);
         scene.forge.HammerButton();
         EngineHost.Step(60);
@@ -497,9 +487,7 @@ public class HallJobTests
         Item mythicSpear = NewItem("Wooden Spear", "mythic");
         Item shield = Items[0];
         Items.AddRange(new[] { spear, goodSpear, mythicSpear });
-        HallScenes.OpenInventory();
-        Go(HallScenes.Inventory.map.ButtonForge);
-        HallScenes.ForgeScene scene = HallScenes.Forge;
+        HallScenes.ForgeScene scene = HallScenes.OpenForge();
         UIItemForge ingredient = scene.ingredients[0];
         int gold = Gold;
 

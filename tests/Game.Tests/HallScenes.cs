@@ -99,6 +99,23 @@ public static class HallScenes
         return Inventory;
     }
 
+    /// <summary>
+    /// The forge opened by the map's check-dwarves button and the Forge button, then the given items
+    /// clicked from the grid: the first onto the anvil, the next ones onto the ingredient slots.
+    /// </summary>
+    public static ForgeScene OpenForge(params Item[] placed)
+    {
+        OpenInventory().map.ButtonForge();
+        EngineHost.Step();
+        UIItemForge[] slots = { Forge.anvil, Forge.ingredients[0], Forge.ingredients[1], Forge.ingredients[2] };
+        for (int i = 0; i < placed.Length; i++)
+        {
+            ClickArea(Forge.items.uIItems.Find(slot => slot.item == placed[i]));
+            ClickArea(slots[i]);
+        }
+        return Forge;
+    }
+
     public static bool IsLoaded(int buildIndex) => SceneManager.GetSceneByBuildIndex(buildIndex).isLoaded;
 
     public static PointerEventData Click(PointerEventData.InputButton button = PointerEventData.InputButton.Left)

@@ -150,15 +150,7 @@ public class SteamJobTests
         Item[] spears = Enumerable.Range(0, 4).Select(i => ItemHelpers.Instance.GetItem("Wooden Spear", "good")).ToArray();
         MainManager.Instance.playerItems.AddRange(spears);
         SaveDataManager.Instance.globalData.unlockedHalls.Add("forge");
-        HallScenes.OpenInventory().map.ButtonForge();
-        EngineHost.Step();
-        HallScenes.ForgeScene forge = HallScenes.Forge;
-        UIItemForge[] slots = { forge.anvil, forge.ingredients[0], forge.ingredients[1], forge.ingredients[2] };
-        for (int i = 0; i < 4; i++)
-        {
-            HallScenes.ClickArea(forge.items.uIItems.Find(slot => slot.item == spears[i]));
-            HallScenes.ClickArea(slots[i]);
-        }
+        HallScenes.ForgeScene forge = HallScenes.OpenForge(spears);
         int gems = SaveDataManager.Instance.globalData.gems;
 
         forge.forge.HammerButton();

@@ -111,17 +111,9 @@ public class TitleJobTests
         ReturnAndContinue(() =>
         {
             SaveDataManager.Instance.globalData.unlockedHalls.Add("forge");
-            for (int i = 0; i < 4; i++)
-                main.playerItems.Add(ItemHelpers.Instance.GetItem("Wizard Hat", "rare"));
-            HallScenes.OpenInventory().map.ButtonForge();
-            EngineHost.Step();
-            HallScenes.ForgeScene forge = HallScenes.Forge;
-            UIItemForge[] targets = { forge.anvil, forge.ingredients[0], forge.ingredients[1], forge.ingredients[2] };
-            foreach (UIItemForge target in targets)
-            {
-                HallScenes.ClickArea(forge.items.uIItems.Find(slot => slot.item?.title == "Wizard Hat"));
-                HallScenes.ClickArea(target);
-            }
+            Item[] hats = Enumerable.Range(0, 4).Select(i => ItemHelpers.Instance.GetItem("Wizard Hat", "rare")).ToArray();
+            main.playerItems.AddRange(hats);
+            HallScenes.ForgeScene forge = HallScenes.OpenForge(hats);
             forge.forge.HammerButton();
             EngineHost.Step(60);
             forge.cards[0].OnPointerClick(HallScenes.Click());
