@@ -7,13 +7,13 @@ public class BossPanel : MonoBehaviour
 
     /// <summary>
     /// Shows only the boss card whose raid ID matches the currently available raid. Each entry
-    /// needs a BossInfo in its children.
+    /// needs a BossInfo in its children, active or not.
     /// </summary>
     private void Awake()
     {
         foreach (GameObject boss in bosses)
         {
-            if (boss.GetComponentInChildren<BossInfo>().bossRaidID == MainManager.Instance.GetAvailableRaid())
+            if (boss.GetComponentInChildren<BossInfo>(true).bossRaidID == MainManager.Instance.GetAvailableRaid())
             {
                 boss.SetActive(true);
             } else

@@ -108,9 +108,10 @@ public class SteamManagerDwarves : SteamManager
         {
             if (Time.time > thresholdTimer)
             {
-                // If any board is still missing at the timeout, nothing is downloaded and every
-                // threshold stays at 10.
+                // If any board is still missing at the timeout, nothing is downloaded, every
+                // threshold stays at 10 and later downloads go to the highscore table.
                 thresholdInitFailed = true;
+                _leaderboardInitID = s_leaderboardNames.Count;
                 break;
             }
             
@@ -184,25 +185,25 @@ public class SteamManagerDwarves : SteamManager
     static void OnLeaderboardFindResult0(LeaderboardFindResult_t pCallback, bool failure) { 
         Debug.Log("STEAM LEADERBOARDS: Found - " + pCallback.m_bLeaderboardFound + " leaderboardID - " + pCallback.m_hSteamLeaderboard.m_SteamLeaderboard);
         s_currentLeaderboards[0] = pCallback.m_hSteamLeaderboard;
-        s_initialized[0] = true;
+        s_initialized[0] = !failure && pCallback.m_bLeaderboardFound != 0;
     }
     
     static void OnLeaderboardFindResult1(LeaderboardFindResult_t pCallback, bool failure) { 
         Debug.Log("STEAM LEADERBOARDS: Found - " + pCallback.m_bLeaderboardFound + " leaderboardID - " + pCallback.m_hSteamLeaderboard.m_SteamLeaderboard);
         s_currentLeaderboards[1] = pCallback.m_hSteamLeaderboard;
-        s_initialized[1] = true;
+        s_initialized[1] = !failure && pCallback.m_bLeaderboardFound != 0;
     }
     
     static void OnLeaderboardFindResult2(LeaderboardFindResult_t pCallback, bool failure) { 
         Debug.Log("STEAM LEADERBOARDS: Found - " + pCallback.m_bLeaderboardFound + " leaderboardID - " + pCallback.m_hSteamLeaderboard.m_SteamLeaderboard);
         s_currentLeaderboards[2] = pCallback.m_hSteamLeaderboard;
-        s_initialized[2] = true;
+        s_initialized[2] = !failure && pCallback.m_bLeaderboardFound != 0;
     }
 
     static void OnLeaderboardFindResult3(LeaderboardFindResult_t pCallback, bool failure) { 
         Debug.Log("STEAM LEADERBOARDS: Found - " + pCallback.m_bLeaderboardFound + " leaderboardID - " + pCallback.m_hSteamLeaderboard.m_SteamLeaderboard);
         s_currentLeaderboards[3] = pCallback.m_hSteamLeaderboard;
-        s_initialized[3] = true;
+        s_initialized[3] = !failure && pCallback.m_bLeaderboardFound != 0;
     }
     
     /// <summary>
@@ -277,9 +278,9 @@ public class SteamManagerDwarves : SteamManager
         // in the order they were requested.
         if (_leaderboardInitID < s_leaderboardNames.Count)
         {
-            // Needs at least two rows. An empty or single-row result leaves the threshold
-            // unchanged.
-            if (leaderboardDataset.Count > 1)
+            // Needs a full top ten. A board with fewer rows leaves the threshold unchanged, since
+            // any score still enters it.
+            if (leaderboardDataset.Count >= 10)
             {
                 // The last row is the lowest score downloaded, and the threshold can only rise.
                 // Example: if tenth place holds 250, live scores below 250 are no longer uploaded.

@@ -162,12 +162,14 @@ public class EventButton : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
             ResetPosition();
             MainManager.Instance.lockedItems[_buttonNumber] = null;
             MainManager.Instance.lockedRecruits[_buttonNumber] = null;
-            _cardImage.sprite = cardSpriteItem;
+            _cardImage.sprite = _buttonCreator.eventNumber == 2 ? cardSpriteRecruit : cardSpriteItem;
         }
     }
 
     private void BuyOrRecruitCardClicked()
     {
+        // A click while the card flies out or flips in is ignored, so each card is dealt once.
+        if (!_coroutineAllowed) return;
         SoundManager.Instance.PlaySound("buy");
         // The card flies up and fades out. The deal runs after the 0.5 second delay in GetNewCard,
         // and not at click time.

@@ -26,6 +26,11 @@ public class GoldCounter : MonoBehaviour
         UpdateUI();
     }
 
+    void OnDestroy()
+    {
+        SceneManager.sceneUnloaded -= OnSceneUnloaded;
+    }
+
     /// <summary>
     /// Unsubscribes once the unloaded scene shares the active scene's build index, so the static
     /// event stops calling into this component; any other unload refreshes the numbers.

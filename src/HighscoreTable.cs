@@ -29,15 +29,17 @@ public class HighscoreTable : MonoBehaviour
 		int num = 0;
 		foreach (SteamManagerDwarves.LeaderboardData leaderboardData2 in leaderboardData)
 		{
-			if (num == 0)
+			// Rows around the user are coloured by their rank, the others by their place in the list.
+			int place = this._mode == "local" ? leaderboardData2.rank - 1 : num;
+			if (place == 0)
 			{
 				text += "<color=#c9b037>";
 			}
-			else if (num == 1)
+			else if (place == 1)
 			{
 				text += "<color=#d7d7d7>";
 			}
-			else if (num == 2)
+			else if (place == 2)
 			{
 				text += "<color=#ad8a56>";
 			}
@@ -51,7 +53,7 @@ public class HighscoreTable : MonoBehaviour
 				leaderboardData2.score.ToString(),
 				"</indent></indent>\n"
 			});
-			if (num < 3)
+			if (place < 3)
 			{
 				text += "</color>";
 			}

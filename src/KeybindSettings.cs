@@ -38,6 +38,7 @@ public class KeybindSettings : MonoBehaviour
                     buttonLabel.text = keycode.ToString();
                     SaveDataManager.Instance.playerSettings.keybindings[keyToSet] = keycode;
                     MainManager.Instance.userIsTyping = false;
+                    return;
                 }
             }
         }

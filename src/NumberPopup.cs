@@ -113,6 +113,7 @@ public class NumberPopup : MonoBehaviour {
 
         _textMesh.fontSize = 1;
 
+        this.textColor = textColor;
         _textMesh.color = textColor;
 
         sortingOrder++;

@@ -428,8 +428,8 @@ public class SaveDataManager : MonoBehaviour
 
     /// <summary>
     /// Return codes: 0 means nothing was loaded, 1 means an old run was loaded, and 2 means one was
-    /// loaded with desertions on record. A save whose first two version parts match the current one
-    /// returns 0 at once.
+    /// loaded with desertions on record. A save whose first two version parts differ from the current
+    /// one returns 0 at once.
     /// </summary>
     private int LoadOldSaveGame()
     {

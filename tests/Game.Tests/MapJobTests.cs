@@ -20,11 +20,16 @@ public class MapJobTests
         Item offer = map.cards[0].uIBuy.item;
         int cost = ItemHelpers.Instance.GetItemTotalCost(offer);
 
+        // The second click comes while the card still flies out: it deals nothing.
+        MapScene.Click(map.events[0]);
+        EngineHost.Step(5);
         MapScene.Click(map.events[0]);
         EngineHost.Step(60);
 
         Assert.Equal(5000 - cost, Gold);
         Assert.Equal(2, MainManager.Instance.playerItems.Count);
+        Assert.Equal(2, MainManager.Instance.playerDwarfs.Count);
+        Assert.False(MainManager.Instance.battleChosen);
         Assert.Equal(offer.title, MainManager.Instance.playerItems[1].title);
         Assert.True(map.cards[0].eventNumber != 1 || map.cards[0].uIBuy.item != offer);
         Assert.Contains("2</color>/22", map.goldCounter.inventoryText.text);

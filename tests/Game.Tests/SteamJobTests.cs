@@ -46,6 +46,23 @@ public class SteamJobTests
         table.PrevButton();
         table.PrevButton();
         Assert.Equal("Glorious Clan Leaders - Dishonored", table.highscoreTitle.text);
+
+        // Steam finds the boards only after the ten-second wait: the table still gets its rows.
+        SteamScenes.Boot(null, () => new GameObject("SteamLag").AddComponent<SteamLag>());
+        EngineHost.Step(600);
+        Object.FindObjectOfType<SteamManagerDwarves>().enabled = true;
+        EngineHost.Step();
+        SteamManagerDwarves.UpdateScore(41, 0);
+        EngineHost.Step();
+        TitleScenes.Title.StartBattle();
+        EngineHost.Step();
+        Assert.Equal(TopRow("Player", 41), SteamScenes.Table.highscoreText.text);
+    }
+
+    /// <summary>Holds back Steam's answers from the first frame on, until the test enables its client again.</summary>
+    private class SteamLag : MonoBehaviour
+    {
+        private void Start() => FindObjectOfType<SteamManagerDwarves>().enabled = false;
     }
 
     [Fact]

@@ -15,13 +15,15 @@ public static class SteamScenes
     /// A fresh program on the title (the first scene's managers and title menu; every scene built on
     /// load as TitleScenes registers them, scene 9 with the highscore table too) with Steam's first
     /// answers in: the four boards found and their thresholds read (one Steam round trip each, a
-    /// few frames), the stats received. steamHolds puts on Steam what earlier sessions left there.
+    /// few frames), the stats received. steamHolds puts on Steam what earlier sessions left there;
+    /// managersAwake runs once the managers are awake, before their Start.
     /// </summary>
-    public static void Boot(System.Action steamHolds = null)
+    public static void Boot(System.Action steamHolds = null, System.Action managersAwake = null)
     {
         GameWorld.Reset();
         steamHolds?.Invoke();
         FirstScene.BuildManagers();
+        managersAwake?.Invoke();
         TitleScenes.Title = FirstScene.BuildTitleMenu();
         TitleScenes.Register();
         GameWorld.OnSceneLoaded((int)MainManager.Scenes.SAVE_SLOT, () =>

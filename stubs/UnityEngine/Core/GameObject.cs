@@ -166,7 +166,7 @@ namespace UnityEngine
         /// <summary>Depth-first over this object and its children; only active objects unless asked.</summary>
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
-        internal T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>(bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return default;
             return FindInChildren<T>(this, includeInactive);
