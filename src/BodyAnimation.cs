@@ -302,6 +302,8 @@ public class BodyAnimation : MonoBehaviour {
 	 * attackSpeed time in sec for attack to finish, also cooldown
 	 */
 	public virtual AttackType Attack(float attackSpeed) {
+		// An angle that RotateArms left without reset is cleared: a translation attack does not turn.
+		_targetAngle = 0f;
 		// The part is pushed forward at once and the negative target pulls it back over
 		// attackSpeed seconds, ending at the start point.
 		if (_attackTranslation > 0f) {
@@ -336,6 +338,7 @@ public class BodyAnimation : MonoBehaviour {
 		_targetTranslationShoulder = 0.02f;
 		Offhand.transform.Translate(Vector3.right * -0.02f * _direction);
 		_targetTranslationOffhand = 0.02f;
+		_targetAngle = 0f;
 		_targetTime = attackSpeed;
 		_restoreTime = Time.time + _targetTime;
 		_resetPosition = true;

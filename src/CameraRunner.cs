@@ -27,9 +27,11 @@ public class CameraRunner : MonoBehaviour
     
     void Start()
     {
-        // Y and Z are captured once so automatic mode only ever moves the camera along X.
+        // Y and Z are captured once so automatic mode only ever moves the camera along X; until
+        // the team is ready, automatic mode holds the camera where it stands.
         _stableY = transform.position.y;
         _stableZ = transform.position.z;
+        _newCameraPos = transform.position;
         infoDisplay.SetActive(false);
 
         frontline_pos_last = 0f;

@@ -327,19 +327,19 @@ public class CombatStats
     {
         float multiplier = (GetCombatDamageMultiplier());
         // Defaults to a base attack roll when the ultimate has no numbers of its own. That roll is
-        // already multiplied, so the combat multiplier is then applied twice.
+        // already multiplied, so the combat multiplier goes onto the ultimate's own numbers only.
         float ultimateAmount = GetBaseAttackAmount();
         if (_dwarfStats.ultimateAttackNumbers.Count == 1)
         {
-            ultimateAmount = _dwarfStats.ultimateAttackNumbers[0];
+            ultimateAmount = _dwarfStats.ultimateAttackNumbers[0] * multiplier;
         }
 
         if (_dwarfStats.ultimateAttackNumbers.Count == 2)
         {
-            ultimateAmount = UnityEngine.Random.Range(_dwarfStats.ultimateAttackNumbers[0], _dwarfStats.ultimateAttackNumbers[1]);
+            ultimateAmount = UnityEngine.Random.Range(_dwarfStats.ultimateAttackNumbers[0], _dwarfStats.ultimateAttackNumbers[1]) * multiplier;
         }
 
-        return ultimateAmount * multiplier;
+        return ultimateAmount;
     }
     
     public bool IsCriticalHit()

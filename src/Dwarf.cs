@@ -99,6 +99,7 @@ public class Dwarf
         this.bounty = dwarf.bounty;
         this.level = dwarf.level;
         this.exp = dwarf.exp;
+        this.checksum = dwarf.checksum;
         this.race = dwarf.race;
         this.lootItem = dwarf.lootItem;
 

@@ -277,10 +277,10 @@ public class RangedCombat : ScriptableObject
         }
 
         // Inside minimum range no normal shot is fired. Only a Tornado user can act here, through
-        // ShootTornado.
+        // ShootTornado; a dragon, which pays no mana for it, gets its tornadoes from DragonStorm.
         if (_dwarfCombat.IsEnemyInRange(_dwarfStats.getMinRange()))
         {
-            if (_dwarfStats.ultimate == "Tornado")
+            if (_dwarfStats.ultimate == "Tornado" && _dwarfStats.race != Dwarf.Race.Dragon)
             {
                 ShootTornado();
             }
@@ -1146,9 +1146,9 @@ public class RangedCombat : ScriptableObject
 
     public void ShootTornado()
     {
-        // Reached through Attack whenever an enemy is inside minimum range. Non-dragons fire only
-        // at full mana, and 0.9999 allows for float error. Dragons always fire and never pay mana
-        // for it.
+        // Reached through Attack whenever an enemy is inside minimum range, by dragons through
+        // DragonStorm only. Non-dragons fire only at full mana, and 0.9999 allows for float error.
+        // Dragons always fire and never pay mana for it.
         if (_dwarfStats.getManaPerc() < 0.9999f && _dwarfStats.race != Dwarf.Race.Dragon)
         {
             return;

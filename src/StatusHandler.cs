@@ -195,9 +195,9 @@ public class StatusHandler : ScriptableObject {
             } else {
                 debuffs[effect].combatOrigin = debuffOrigin;
                 debuffs[effect].nextTickTimer = 0f;
-                debuffs[effect].tickOccurance = 0.5f;
                 debuffs[effect].tickAmount = num;
             }
+            debuffs[effect].tickOccurance = 0.5f;
             if (debuffs[effect].activeTimer < duration) {
                 debuffs[effect].activeTimer = duration;
             }

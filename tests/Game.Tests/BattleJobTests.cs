@@ -336,6 +336,24 @@ public class BattleJobTests
     }
 
     [Fact]
+    public void ABurnAppliedAgainKeepsBurning()
+    {
+        GameWorld.StartClan();
+        BattleScenes.ChooseOrcBattle();
+        BattleScenes.GoToWar();
+        DwarfCombat dwarf = BattleScenes.Team(true).teamMembersCombat[0], orc = BattleScenes.Team(false).teamMembersCombat[0];
+        dwarf.statusHandler.ApplyDebuff(StatusHandler.Debuff.Burning, 10f, orc);
+        EngineHost.Step();
+        float firstTick = orc.combatStats.battleStats.damageDoT;
+        Assert.True(firstTick > 0f);
+
+        // Burning again keeps the half-second ticks: two more in the next 75 frames.
+        dwarf.statusHandler.ApplyDebuff(StatusHandler.Debuff.Burning, 5f, orc);
+        EngineHost.Step(75);
+        Assert.Equal(3 * firstTick, orc.combatStats.battleStats.damageDoT, 3);
+    }
+
+    [Fact]
     public void EliteBattlesAndRaidsGrantGems()
     {
         GameWorld.StartClan();
