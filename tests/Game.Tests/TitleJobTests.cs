@@ -55,6 +55,8 @@ public class TitleJobTests
     [Fact]
     public void J2_ContinueRestoresTheSavedClanAfterARestartAndADeathClanKeepsWhatItPaidFor()
     {
+        // A fixed draw: the shop card bought below is no Wizard Hat, the item the forge step counts.
+        Random.InitState(1);
         TitleScenes.Boot();
         TitleScenes.SaveClanAtLevel(1, 7, 9000, "Death");
         TitleScenes.Boot(EngineHost.PersistentDataPath);
