@@ -64,7 +64,7 @@ public class SpecialEffectBehavior : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (movement.x > 0 || movement.y > 0)
+        if (movement.x != 0 || movement.y != 0)
         {
             var position = (Vector2)transform.position;
             position += movement * Time.fixedDeltaTime;

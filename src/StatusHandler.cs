@@ -80,6 +80,11 @@ public class StatusHandler : ScriptableObject {
         buffs[effect].combatOrigin = buffOrigin;
         buffs[effect].quantity = quantity;
         buffs[effect].tickOccurance = 1000f;
+        // A buff applied again starts a new visual, so the one still showing is destroyed first.
+        if (buffs[effect].effectAnimation != null) {
+            UnityEngine.Object.Destroy(buffs[effect].effectAnimation.gameObject);
+            buffs[effect].effectAnimation = null;
+        }
 
         if (effect == StatusHandler.Buff.HealingRain) {
             buffs[effect].tickOccurance = 0.5f;

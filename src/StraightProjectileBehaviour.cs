@@ -74,6 +74,8 @@ public class StraightProjectileBehaviour : Projectile
 			_rb.velocity = Vector2.zero;
 			_rb.isKinematic = true;
 			_animator.Play("explosion", 0);
+			// Updating at once makes the explosion the current state, so its length times the destroy.
+			_animator.Update(0f);
 			// Moving to IgnoreCollision stops further contacts while the explosion animation
 			// plays.
 			gameObject.layer = LayerMask.NameToLayer("IgnoreCollision");
@@ -81,8 +83,6 @@ public class StraightProjectileBehaviour : Projectile
 
 			enemy.OnProjectileCollision(gameObject);
 
-			// Uses the state length read right after Play, which may still be the previous state's
-			// length until the animator updates.
 			Destroy(gameObject, _animator.GetCurrentAnimatorStateInfo(0).length);
 		}
 	}

@@ -238,6 +238,19 @@ public class BattleJobTests
         TeamManager boss = BattleScenes.Team(false);
         Assert.IsType<TrollCombat>(Assert.Single(boss.teamMembersCombat));
 
+        // The troll's sword wave travels left, toward the dwarfs.
+        Resources.Load<GameObject>("Prefabs/SpecialEffect").GetComponent<Animator>().runtimeAnimatorController.animationClips = new[] { new AnimationClip { name = "troll_sword_effect", length = 1f } };
+        SpecialEffectBehavior wave = null;
+        for (int i = 0; i < 3000 && wave == null; i++)
+        {
+            EngineHost.Step();
+            wave = Find<SpecialEffectBehavior>();
+        }
+        Assert.Equal("troll_sword_effect", wave.specialEffectName);
+        float waveX = wave.transform.position.x;
+        EngineHost.Step(10);
+        Assert.True(wave.transform.position.x < waveX);
+
         BattleManager.Instance.SpeedButtonRight();
         BattleManager.Instance.SpeedButtonRight();
         BattleScenes.StepUntilLoaded(BattleScenes.ResultsIndex, 3000);
@@ -336,7 +349,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void ABurnAppliedAgainKeepsBurning()
+    public void AStatusAppliedAgainKeepsItsTicksAndShowsOneVisual()
     {
         GameWorld.StartClan();
         BattleScenes.ChooseOrcBattle();
@@ -351,6 +364,14 @@ public class BattleJobTests
         dwarf.statusHandler.ApplyDebuff(StatusHandler.Debuff.Burning, 5f, orc);
         EngineHost.Step(75);
         Assert.Equal(3 * firstTick, orc.combatStats.battleStats.damageDoT, 3);
+
+        // Encouragement again replaces its visual instead of leaving the first one showing.
+        dwarf.statusHandler.ApplyBuff(StatusHandler.Buff.Encouragement, 10f, dwarf);
+        SpecialEffectBehavior first = dwarf.statusHandler.buffs[StatusHandler.Buff.Encouragement].effectAnimation;
+        dwarf.statusHandler.ApplyBuff(StatusHandler.Buff.Encouragement, 10f, dwarf);
+        EngineHost.Step();
+        Assert.True(first == null);
+        Assert.True(dwarf.statusHandler.buffs[StatusHandler.Buff.Encouragement].effectAnimation != null);
     }
 
     [Fact]

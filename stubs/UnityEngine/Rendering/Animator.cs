@@ -18,6 +18,11 @@ namespace UnityEngine
             _state = stateName;
         }
 
+        /// <summary>Play already makes its state current here, so an update has nothing left to apply.</summary>
+        public void Update(float deltaTime)
+        {
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             float length = 1f;
