@@ -80,7 +80,8 @@ public class StatusHandler : ScriptableObject {
         buffs[effect].combatOrigin = buffOrigin;
         buffs[effect].quantity = quantity;
         buffs[effect].tickOccurance = 1000f;
-        // A buff applied again starts a new visual, so the one still showing is destroyed first.
+        // The old visual is destroyed first, so a buff applied again (a shield too) does not pile up
+        // animations.
         if (buffs[effect].effectAnimation != null) {
             UnityEngine.Object.Destroy(buffs[effect].effectAnimation.gameObject);
             buffs[effect].effectAnimation = null;
@@ -100,11 +101,6 @@ public class StatusHandler : ScriptableObject {
         } else if (effect == StatusHandler.Buff.Drunk) {
             buffs[effect].effectAnimation = _bodyAnimator.StartEffectAnimation("drunk", duration, 1f);
         } else if (effect == StatusHandler.Buff.Shield) {
-            // The old shield visual is destroyed first so repeated shields do not pile up
-            // animations.
-            if (buffs[effect].effectAnimation != null) {
-                UnityEngine.Object.Destroy(buffs[effect].effectAnimation.gameObject);
-            }
             // In sudden death the shield is zeroed at once, leaving an activeTimer of 0 for
             // UpdateTimers to clear.
             if (_dwarfCombat.suddenDeath) {
