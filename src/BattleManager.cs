@@ -77,7 +77,7 @@ public class BattleManager : MonoBehaviour
 	private void Awake()
 	{
 		// Only one instance is kept; a duplicate destroys itself before any setup runs.
-		if ((UnityEngine.Object)Instance != (UnityEngine.Object)null)
+		if (Instance != null)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;
@@ -211,7 +211,7 @@ public class BattleManager : MonoBehaviour
 		SaveDataManager.Instance.playerSettings.battleSpeed = _battleSpeed;
 		SaveDataManager.Instance.SavePlayerSettings();
 		float num = Time.time - _battleTime;
-		Debug.Log((object)("Battle duration: " + num));
+		Debug.Log("Battle duration: " + num);
 		MainManager.Instance.gold += managerEnemy.totalBounty;
 		int num2 = MainManager.Instance.GetNextBattleExp();
 		MainManager.Instance.lastBattleTime = num;
@@ -259,7 +259,7 @@ public class BattleManager : MonoBehaviour
 		// is dropped.
 		if (Time.time < _announcementTime + 0.5f)
 		{
-			if (!((UnityEngine.Object)_lastAnnouncement != (UnityEngine.Object)null) || _lastAnnouncement.priority > priority)
+			if (_lastAnnouncement == null || _lastAnnouncement.priority > priority)
 			{
 				return;
 			}
@@ -306,7 +306,7 @@ public class BattleManager : MonoBehaviour
 			// begins: the flee message, then "3", "2", "1".
 			if (_retreatAnnouncementTimer < Time.time && _retreatCounter < 4)
 			{
-				Debug.Log((object)("retreatCounter: " + _retreatCounter));
+				Debug.Log("retreatCounter: " + _retreatCounter);
 				_retreatAnnouncementTimer += 1f;
 				DisplayAnnouncement(_retreatAnnouncements[_retreatCounter], Color.cyan, 150);
 				_retreatCounter++;
@@ -435,12 +435,12 @@ public class BattleManager : MonoBehaviour
 		{
 			return;
 		}
-		if (!((UnityEngine.Object)managerPlayer != (UnityEngine.Object)null) || !((UnityEngine.Object)managerEnemy != (UnityEngine.Object)null))
+		if (managerPlayer == null || managerEnemy == null)
 		{
 			return;
 		}
 		DwarfCombat dwarfCombat = managerPlayer.FindFrontline(false);
-		if ((UnityEngine.Object)dwarfCombat == (UnityEngine.Object)null)
+		if (dwarfCombat == null)
 		{
 			return;
 		}
@@ -466,7 +466,7 @@ public class BattleManager : MonoBehaviour
 		{
 			MainManager.Instance.UseRetreatCharges();
 			retreatButton.SetActive(false);
-			Debug.Log((object)"Started retreat!");
+			Debug.Log("Started retreat!");
 			// Turns the 4s duration into an absolute time.
 			_retreatTimer += Time.time;
 			_retreatAnnouncementTimer = Time.time;

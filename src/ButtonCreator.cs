@@ -384,7 +384,7 @@ public class ButtonCreator : MonoBehaviour
                         // Dragonkeeper group size grows one step per 30 levels, up to 6. For
                         // example, level 50 gives 3 + (2 - 1) = 4, and level 20 gives 3 + (1 - 1)
                         // = 3.
-                        difficulty = 3 + (Mathf.FloorToInt((int)(MainManager.Instance.level + 10) / 30) - 1);
+                        difficulty = 3 + (Mathf.FloorToInt((MainManager.Instance.level + 10) / 30) - 1);
                         difficulty = Mathf.Min(6, difficulty);
                     }
                 }

@@ -308,9 +308,9 @@ public class DetailsScript : MonoBehaviour
 				if (stat.Key == "Life Regen")
 					output += LocalizationManager.Instance.GetLocalizedString("Classes and Stats", stat.Key) + ":<indent=150><color=#5d95ffff>" + stat.Value + "</link></color></indent>\n";
 				else if (stat.Key == "Mana Regen")
-					output += LocalizationManager.Instance.GetLocalizedString("Classes and Stats", stat.Key) + ":<indent=150><color=#5d95ffff>" + (((float)stat.Value) / 10f).ToString("0.00") + "</link></color></indent>\n";
+					output += LocalizationManager.Instance.GetLocalizedString("Classes and Stats", stat.Key) + ":<indent=150><color=#5d95ffff>" + (stat.Value / 10f).ToString("0.00") + "</link></color></indent>\n";
 				else if (stat.Key == "Attack Speed")
-					output += LocalizationManager.Instance.GetLocalizedString("Classes and Stats", stat.Key) + ":<indent=150><color=#5d95ffff>" + (((float)stat.Value) / 100f).ToString("0.00") + "</link></color></indent>\n";
+					output += LocalizationManager.Instance.GetLocalizedString("Classes and Stats", stat.Key) + ":<indent=150><color=#5d95ffff>" + (stat.Value / 100f).ToString("0.00") + "</link></color></indent>\n";
 				else
 					output += LocalizationManager.Instance.GetLocalizedString("Classes and Stats", stat.Key) + ":<indent=150><color=#5d95ffff>" + stat.Value + "%</link></color></indent>\n";
 			}

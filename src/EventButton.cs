@@ -204,7 +204,7 @@ public class EventButton : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
             return;
         }
 
-        _rectTransform.DOAnchorPos((Vector3)_posOrig, 0.5f).SetEase(Ease.InBack);
+        _rectTransform.DOAnchorPos(_posOrig, 0.5f).SetEase(Ease.InBack);
         _cardImage.color = Color.white;
 
         if (_buttonCreator.eventNumber == 0)
@@ -351,7 +351,7 @@ public class EventButton : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
             return;
         }
 
-        _rectTransform.DOAnchorPos((Vector3)new Vector3(_posOrig.x, _posOrig.y + 8f, _posOrig.z), 0.25f).SetEase(Ease.InOutQuint);
+        _rectTransform.DOAnchorPos(new Vector3(_posOrig.x, _posOrig.y + 8f, _posOrig.z), 0.25f).SetEase(Ease.InOutQuint);
     }
 
     public void OnPointerExit(PointerEventData eventData)
@@ -374,6 +374,6 @@ public class EventButton : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
             return;
         }
 
-        _rectTransform.DOAnchorPos((Vector3)_posOrig, 0.25f).SetEase(Ease.InBack);
+        _rectTransform.DOAnchorPos(_posOrig, 0.25f).SetEase(Ease.InBack);
     }
 }

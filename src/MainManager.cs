@@ -110,7 +110,7 @@ public class MainManager : MonoBehaviour
         if (level > ((ProtectedInt32)50 * (raidLevel + 1)))
         {
             if (raidLevel + 1 > 6) return 0;
-            return (int)(raidLevel + 1);
+            return raidLevel + 1;
         }
         return 0;
     }

@@ -155,7 +155,7 @@ public class NormalShop : MonoBehaviour
     /// </summary>
     public void ShowUpgradePreview()
     {
-        UpdateInfo((int)(MainManager.Instance.shopTier + 1));
+        UpdateInfo(MainManager.Instance.shopTier + 1);
     }
 
     public void CloseUpgradePreview()

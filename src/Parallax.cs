@@ -146,14 +146,14 @@ public class Parallax : MonoBehaviour
         {
             // Jumps the tile by the whole strip width, e.g. 5 tiles of width 3.84 move it 19.2
             // units, so _bgCount must equal the number of tiles for the row to stay seamless.
-            _renderers[sr_w] += (float)_bgCount * length;
+            _renderers[sr_w] += _bgCount * length;
             UpdateRenderer(sr_w);
             return;
         }
 
         if (direction < 0)
         {
-            _renderers[sr_w] -= (float)_bgCount * length;
+            _renderers[sr_w] -= _bgCount * length;
             UpdateRenderer(sr_w);
         }
     }

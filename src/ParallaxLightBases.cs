@@ -89,14 +89,14 @@ public class ParallaxLightBases : MonoBehaviour
         {
             // Moves the trailing light base by _bgCount widths, e.g. 5 × 3.84 = 19.2; this assumes
             // exactly five light bases.
-            _lightBases[lb_w] += (float)_bgCount * length;
+            _lightBases[lb_w] += _bgCount * length;
             UpdateLightBase(lb_w);
             return;
         }
 
         if (direction < 0)
         {
-            _lightBases[lb_w] -= (float)_bgCount * length;
+            _lightBases[lb_w] -= _bgCount * length;
             UpdateLightBase(lb_w);
         }
     }

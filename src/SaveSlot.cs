@@ -56,7 +56,7 @@ public class SaveSlot : MonoBehaviour
 
         // Skill figures come from slot and global data, so they show even when the game data was
         // discarded.
-        int value1 = (int)_slotData.investedSkillPoints;
+        int value1 = _slotData.investedSkillPoints;
         int value2 = SaveDataManager.Instance.globalData.skillPointsBought;
 
         // Load Data

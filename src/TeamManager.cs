@@ -61,7 +61,7 @@ public class TeamManager : MonoBehaviour
 				num += this.teamMembersCombat[i].transform.position.x;
 			}
 		}
-		this._teamCentroid = num / (float)num2;
+		this._teamCentroid = num / num2;
 	}
 
 	public float GetTeamCentroid()
@@ -203,7 +203,7 @@ public class TeamManager : MonoBehaviour
 	/// </summary>
 	public float GetCurrentTeamHealthPerc()
 	{
-		return this.GetCurrentTeamHealth() / (float)this.totalHealth;
+		return this.GetCurrentTeamHealth() / this.totalHealth;
 	}
 
 	public void HealingRain(DwarfCombat healerDwarf)

@@ -160,7 +160,7 @@ public class TooltipDwarf : MonoBehaviour
 			}
 			// The two attackSpeed terms cancel, leaving (speed change + dexterity change) / 100;
 			// for example +10 and +5 give "+0.15".
-			float speedDifference = (float)(attackSpeed + comparison["AttackSpeed"] + comparison["Dexterity"] - attackSpeed) / 100f;
+			float speedDifference = (attackSpeed + comparison["AttackSpeed"] + comparison["Dexterity"] - attackSpeed) / 100f;
 			if (speedDifference > 0f)
 			{
 				attackSpeedDifference = "<color=green>+" + speedDifference.ToString("0.00") + "</color>";

@@ -73,7 +73,7 @@ public class UIArtifact : MonoBehaviour, IPointerClickHandler, IEventSystemHandl
 			{
 				// The same reference is looked up again, so the swapped item is the held one, or
 				// null if it is not in playerItems.
-				Item swappedItem = MainManager.Instance.playerItems.Find((Item item) => (object)item == (object)selectedItem.item);
+				Item swappedItem = MainManager.Instance.playerItems.Find((Item item) => item == selectedItem.item);
 				MainManager.Instance.playerItems.Remove(selectedItem.item);
 				// Order keeps each artifact in exactly one place: the held one leaves the
 				// inventory, and the old slot item goes into hand and inventory.

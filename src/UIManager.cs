@@ -145,7 +145,7 @@ public class UIManager : MonoBehaviour
         {
             if (text.ToString().Contains("BattlesWon"))
             {
-                int level = (int)(MainManager.Instance.level - 1);
+                int level = MainManager.Instance.level - 1;
                 // E.g. 135.7 s gives 2 minutes and "15" seconds, zero-padded.
                 var minutes = Mathf.FloorToInt(MainManager.Instance.lastBattleTime / 60);
                 var seconds = Mathf.FloorToInt(MainManager.Instance.lastBattleTime) % 60;
