@@ -14,6 +14,6 @@ public class ButtonsClan : MonoBehaviour
 	public void BackButton()
 	{
 		// Unloads the scene at build index 9, so this depends on the build order.
-		SceneManager.UnloadSceneAsync(9);
+		SceneManager.UnloadSceneAsync((int)MainManager.Scenes.SAVE_SLOT);
 	}
 }

@@ -25,7 +25,7 @@ public class ButtonsInventory : MonoBehaviour
         else
         {
             Debug.Log("Scene 3 was not loaded!");
-            SceneManager.LoadScene(3);
+            SceneManager.LoadScene((int)MainManager.Scenes.MAP);
         }
     }
 
@@ -79,7 +79,7 @@ public class ButtonsInventory : MonoBehaviour
     {
         // Hides the extra panel before the skills or menu scene is loaded additively on top.
         extraPanel.SetActive(false);
-        SceneManager.LoadScene(5, LoadSceneMode.Additive);
+        SceneManager.LoadScene((int)MainManager.Scenes.SKILLTREE, LoadSceneMode.Additive);
     }
 
     public void LoadMenuScene()

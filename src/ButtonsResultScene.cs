@@ -20,7 +20,7 @@ public class ButtonsResultScene : MonoBehaviour
             MainManager.Instance.IncreaseRetreatCharges(1);
 
             MainManager.Instance.AddLootToInventory();
-            SceneManager.LoadScene(3); //gotobaseScene
+            SceneManager.LoadScene((int)MainManager.Scenes.MAP); //gotobaseScene
         }
         else
         {

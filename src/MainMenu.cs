@@ -47,7 +47,7 @@ public class MainMenu : MonoBehaviour
     /// </summary>
     public void StartBattle()
     {
-        SceneManager.LoadScene(9, LoadSceneMode.Additive);
+        SceneManager.LoadScene((int)MainManager.Scenes.SAVE_SLOT, LoadSceneMode.Additive);
     }
 
     public void ChangeMusicVolume()
@@ -236,7 +236,7 @@ public class MainMenu : MonoBehaviour
 
     public void SkillsButton()
     {
-        SceneManager.LoadScene(5, LoadSceneMode.Additive);
+        SceneManager.LoadScene((int)MainManager.Scenes.SKILLTREE, LoadSceneMode.Additive);
     }
 
     public void OptionsButton()

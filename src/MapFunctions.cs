@@ -102,12 +102,12 @@ public class MapFunctions : MonoBehaviour
     public void ButtonSkills()
     {
         // Ignores clicks for the hall already open or a locked hall.
-        if (_currentBuildIndex == 5 || !unlockedHalls["skills"])
+        if (_currentBuildIndex == (int)MainManager.Scenes.SKILLTREE || !unlockedHalls["skills"])
         {
             return;
         }
 
-        SceneControlManager.Instance.UnloadAndLoadScene(_currentBuildIndex, 5);
+        SceneControlManager.Instance.UnloadAndLoadScene(_currentBuildIndex, (int)MainManager.Scenes.SKILLTREE);
     }
 
     public void ButtonFormation()
