@@ -18,19 +18,19 @@ public class DeployDragons : MonoBehaviour {
     }
 
     private void SpawnDragon(Dwarf dragonData) {
-        var gameObject = Instantiate(DragonPrefab);
-        var gameObject2 = GameObject.Find("Orcs");
-        gameObject.transform.parent = gameObject2.transform;
+        var dragonObject = Instantiate(DragonPrefab);
+        var orcsParent = GameObject.Find("Orcs");
+        dragonObject.transform.parent = orcsParent.transform;
         // Integer position times 0.1 is float, so the depth is fractional: position 2 of 4 dragons
         // sits at -0.45.
-        var num = -0.4f - 0.1f * dragonData.position / _dragonAmount;
+        var ground = -0.4f - 0.1f * dragonData.position / _dragonAmount;
         // Dragons stand from x = 30 to the right, 0.8 apart per position.
-        gameObject.transform.position = new Vector2(30f + 0.8f * dragonData.position, num);
-        var component = gameObject.GetComponent<DwarfStats>();
-        component.SetFromData(dragonData, false);
-        component.setGround(num);
-        var component2 = gameObject.GetComponent<DragonOutfitter>();
-        component2.SetDrawingLayer(dragonData.position + 1);
-        component2.CreateDragonFromData(dragonData);
+        dragonObject.transform.position = new Vector2(30f + 0.8f * dragonData.position, ground);
+        var dwarfStats = dragonObject.GetComponent<DwarfStats>();
+        dwarfStats.SetFromData(dragonData, false);
+        dwarfStats.setGround(ground);
+        var outfitter = dragonObject.GetComponent<DragonOutfitter>();
+        outfitter.SetDrawingLayer(dragonData.position + 1);
+        outfitter.CreateDragonFromData(dragonData);
     }
 }

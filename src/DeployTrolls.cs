@@ -15,18 +15,18 @@ public class DeployTrolls : MonoBehaviour {
     }
 
     private void SpawnTroll(Dwarf trollData) {
-        var gameObject = Instantiate(TrollPrefab);
-        var gameObject2 = GameObject.Find("Orcs");
-        gameObject.transform.parent = gameObject2.transform;
+        var trollObject = Instantiate(TrollPrefab);
+        var orcsParent = GameObject.Find("Orcs");
+        trollObject.transform.parent = orcsParent.transform;
         // Trolls stand 0.3 higher than orcs, and depth falls as position grows; the positions
         // should run below the troll count.
-        var num = -0.2f - 0.1f * trollData.position / _trollAmount;
-        gameObject.transform.position = new Vector2(30f + 0.8f * trollData.position, num);
-        var component = gameObject.GetComponent<DwarfStats>();
-        component.SetFromData(trollData, false);
-        component.setGround(num);
-        var component2 = gameObject.GetComponent<TrollOutfitter>();
-        component2.SetDrawingLayer(trollData.position + 1);
-        component2.CreateTrollFromData(trollData);
+        var ground = -0.2f - 0.1f * trollData.position / _trollAmount;
+        trollObject.transform.position = new Vector2(30f + 0.8f * trollData.position, ground);
+        var dwarfStats = trollObject.GetComponent<DwarfStats>();
+        dwarfStats.SetFromData(trollData, false);
+        dwarfStats.setGround(ground);
+        var outfitter = trollObject.GetComponent<TrollOutfitter>();
+        outfitter.SetDrawingLayer(trollData.position + 1);
+        outfitter.CreateTrollFromData(trollData);
     }
 }

@@ -153,9 +153,9 @@ public class DwarfOutfitter : MonoBehaviour
     /// <summary>
     /// Only affects sorting when called before CreateDwarfFromData or CreateDragonFromData.
     /// </summary>
-    public void SetDrawingLayer(int num)
+    public void SetDrawingLayer(int drawingLayer)
     {
-        _drawingLayer = num;
+        _drawingLayer = drawingLayer;
     }
     public int GetDrawingLayer()
     {

@@ -10,18 +10,18 @@ public class TrollOutfitter : DwarfOutfitter
 	public void CreateTrollFromData(Dwarf dwarfData)
 	{
 		this._dwarfData = dwarfData;
-		Animator[] componentsInChildren = base.GetComponentsInChildren<Animator>();
+		Animator[] animators = base.GetComponentsInChildren<Animator>();
 		this.originalMaterial = base.GetComponentInChildren<SpriteRenderer>().material;
 		this.poisonEffectPS.GetComponent<ParticleSystemRenderer>().sortingLayerID = SortingLayer.NameToID("Char " + this._drawingLayer);
 		// One random value drawn per troll is passed to every item check, so all parts use the
 		// same roll.
-		float index = UnityEngine.Random.Range(0f, 1f);
-		foreach (Animator animator in componentsInChildren)
+		float randomFrame = UnityEngine.Random.Range(0f, 1f);
+		foreach (Animator animator in animators)
 		{
 			animator.enabled = true;
-			SpriteRenderer component = animator.GetComponent<SpriteRenderer>();
-			component.enabled = true;
-			component.sortingLayerID = SortingLayer.NameToID("Char " + this._drawingLayer);
+			SpriteRenderer spriteRenderer = animator.GetComponent<SpriteRenderer>();
+			spriteRenderer.enabled = true;
+			spriteRenderer.sortingLayerID = SortingLayer.NameToID("Char " + this._drawingLayer);
 			if (animator.ToString().Contains("HitEffect"))
 			{
 				this._hitAnimator = animator;
@@ -33,19 +33,19 @@ public class TrollOutfitter : DwarfOutfitter
 			if (animator.ToString().Contains("HealEffect"))
 			{
 				this._healEffectAnimator = animator;
-				component.sortingLayerID = SortingLayer.NameToID("Ultimate");
+				spriteRenderer.sortingLayerID = SortingLayer.NameToID("Ultimate");
 			}
 			if (animator.ToString().Contains("UltimateEffect"))
 			{
 				this._ultimateAnimator = animator;
-				component.sortingLayerID = SortingLayer.NameToID("Ultimate");
+				spriteRenderer.sortingLayerID = SortingLayer.NameToID("Ultimate");
 			}
 			if (animator.ToString().Contains("BurnEffect"))
 			{
 				this._burnAnimator = animator;
-				Color color = component.color;
+				Color color = spriteRenderer.color;
 				color.a = 0.7f;
-				component.color = color;
+				spriteRenderer.color = color;
 				// Status effects start disabled, and the loop end hides their sprites as well
 				// until they are turned on.
 				animator.enabled = false;
@@ -73,31 +73,31 @@ public class TrollOutfitter : DwarfOutfitter
 			{
 				this._bodyAnimator = animator;
 			}
-			base.CheckAnimatorString(animator, "dwarf_body", dwarfData.GetBodyName(), index);
-			base.CheckAnimatorString(animator, "dwarf_hand", dwarfData.GetMainhandName(), index);
+			base.CheckAnimatorString(animator, "dwarf_body", dwarfData.GetBodyName(), randomFrame);
+			base.CheckAnimatorString(animator, "dwarf_hand", dwarfData.GetMainhandName(), randomFrame);
 			// These item keys must be present in dwarfData.items, or the indexer throws.
-			base.CheckAnimatorItem(animator, "dwarf_shoulder", dwarfData.items["Shoulders"], index);
-			base.CheckAnimatorItem(animator, "dwarf_weapon_mainhand", dwarfData.items["WeaponMainhand"], index);
-			base.CheckAnimatorItem(animator, "dwarf_weapon_offhand", dwarfData.items["WeaponOffhand"], index);
+			base.CheckAnimatorItem(animator, "dwarf_shoulder", dwarfData.items["Shoulders"], randomFrame);
+			base.CheckAnimatorItem(animator, "dwarf_weapon_mainhand", dwarfData.items["WeaponMainhand"], randomFrame);
+			base.CheckAnimatorItem(animator, "dwarf_weapon_offhand", dwarfData.items["WeaponOffhand"], randomFrame);
 			// Any animator left disabled here also has its sprite hidden.
 			if (!animator.enabled)
 			{
-				component.enabled = false;
+				spriteRenderer.enabled = false;
 			}
 		}
 	}
 
 	public override void Death()
 	{
-		Animator[] componentsInChildren = base.GetComponentsInChildren<Animator>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Animator[] animators = base.GetComponentsInChildren<Animator>();
+		for (int i = 0; i < animators.Length; i++)
 		{
-			componentsInChildren[i].enabled = false;
+			animators[i].enabled = false;
 		}
-		SpriteRenderer[] componentsInChildren2 = base.GetComponentsInChildren<SpriteRenderer>();
-		for (int i = 0; i < componentsInChildren2.Length; i++)
+		SpriteRenderer[] renderers = base.GetComponentsInChildren<SpriteRenderer>();
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			componentsInChildren2[i].enabled = false;
+			renderers[i].enabled = false;
 		}
 	}
 }
