@@ -16,10 +16,9 @@ public class SkillTreeEffects {
         if (healer.dwarfStats.profession != "Priest") {
             return;
         }
-        float[] skillNumbers = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.BlessingOfProtection);
-        float num = skillNumbers[0];
-        if (num > 0f) {
-            target.statusHandler.ApplyBuff(StatusHandler.Buff.BlessingOfProtection, 3f, healer, num);
+        float blessingOfProtection = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.BlessingOfProtection)[0];
+        if (blessingOfProtection > 0f) {
+            target.statusHandler.ApplyBuff(StatusHandler.Buff.BlessingOfProtection, 3f, healer, blessingOfProtection);
         }
     }
 
@@ -27,32 +26,31 @@ public class SkillTreeEffects {
     /// Each skill below is checked on its own, so one ultimate can trigger several of them in turn.
     /// </summary>
     public void SignalUltimateUse(DwarfCombat dwarfCombat) {
-        float[] skillNumbers = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Hope);
-        float num = skillNumbers[0];
-        if (num > 0f) {
+        float hope = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Hope)[0];
+        if (hope > 0f) {
             // Hope heals a percentage of max health, then scales by the heal multiplier: 10 with
             // max health 200 and multiplier 1.5 heals 30.
-            float num2 = num / 100f * dwarfCombat.dwarfStats.getMaxHealth();
-            num2 *= dwarfCombat.combatStats.GetHealMultiplier();
-            dwarfCombat.ReceiveHealing(num2, false, dwarfCombat, "ultimate");
+            float heal = hope / 100f * dwarfCombat.dwarfStats.getMaxHealth();
+            heal *= dwarfCombat.combatStats.GetHealMultiplier();
+            dwarfCombat.ReceiveHealing(heal, false, dwarfCombat, "ultimate");
         }
-        float num3 = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Plea)[0];
+        float plea = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Plea)[0];
         // Plea applies only to weapons whose type contains "Holy".
-        if (num3 > 0f && dwarfCombat.dwarfStats.weaponType.Contains("Holy")) {
+        if (plea > 0f && dwarfCombat.dwarfStats.weaponType.Contains("Holy")) {
             // Shield size is intelligence times percent: intelligence 40 with Plea 25 gives a
             // shield of 10.
-            float num4 = dwarfCombat.dwarfStats.intelligence * num3 / 100f;
-            DwarfCombat dwarfCombat2 = dwarfCombat.teamManager.FindLowestHealthAlly(false, false);
-            dwarfCombat2.statusHandler.ApplyBuff(StatusHandler.Buff.Shield, 30f, dwarfCombat, num4);
+            float shield = dwarfCombat.dwarfStats.intelligence * plea / 100f;
+            DwarfCombat weakestAlly = dwarfCombat.teamManager.FindLowestHealthAlly(false, false);
+            weakestAlly.statusHandler.ApplyBuff(StatusHandler.Buff.Shield, 30f, dwarfCombat, shield);
         }
-        float num5 = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.HeavyFire)[0];
-        if (num5 > 0f) {
-            dwarfCombat.statusHandler.ApplyBuff(StatusHandler.Buff.HeavyFire, 3f, dwarfCombat, num5 / 100f);
+        float heavyFire = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.HeavyFire)[0];
+        if (heavyFire > 0f) {
+            dwarfCombat.statusHandler.ApplyBuff(StatusHandler.Buff.HeavyFire, 3f, dwarfCombat, heavyFire / 100f);
         }
         // Overcharged uses its second number here; the first feeds the ranged shock chance.
-        float num6 = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Overcharged)[1];
-        if (num6 > 0f) {
-            dwarfCombat.statusHandler.ApplyBuff(StatusHandler.Buff.Overcharged, 3f, dwarfCombat, num6 / 100f);
+        float overcharged = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Overcharged)[1];
+        if (overcharged > 0f) {
+            dwarfCombat.statusHandler.ApplyBuff(StatusHandler.Buff.Overcharged, 3f, dwarfCombat, overcharged / 100f);
         }
     }
 
@@ -61,28 +59,23 @@ public class SkillTreeEffects {
     /// Dictionary.Add throws on a duplicate key.
     /// </summary>
     public void AddMeleeAttackEffects(DamageAndEffectContainer attackEffects) {
-        float[] skillNumbers = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Frostbringer);
-        float num = skillNumbers[0];
-        if (num > 0f) {
+        float frostbringer = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Frostbringer)[0];
+        if (frostbringer > 0f) {
             if (attackEffects.debuffs.ContainsKey(StatusHandler.Debuff.Frozen)) {
-                Dictionary<StatusHandler.Debuff, List<float>> debuffs = attackEffects.debuffs;
-                StatusHandler.Debuff debuff = StatusHandler.Debuff.Frozen;
-                List<float> list = debuffs[debuff];
                 // The first list element holds the chance as a fraction, so 20 becomes 0.2; the
                 // second holds the duration.
-                list[0] += num / 100f;
+                attackEffects.debuffs[StatusHandler.Debuff.Frozen][0] += frostbringer / 100f;
             } else {
                 attackEffects.debuffs.Add(StatusHandler.Debuff.Frozen, new List<float> {
-                    num / 100f,
+                    frostbringer / 100f,
                     2.5f
                 });
             }
         }
-        float[] skillNumbers2 = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.BloodThirst);
-        float num2 = skillNumbers2[1];
-        if (num2 > 0f) {
+        float bloodThirst = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.BloodThirst)[1];
+        if (bloodThirst > 0f) {
             // Lifesteal is overwritten rather than added to.
-            attackEffects.lifesteal = num2 / 100f;
+            attackEffects.lifesteal = bloodThirst / 100f;
         }
     }
 
@@ -91,16 +84,13 @@ public class SkillTreeEffects {
     /// duration.
     /// </summary>
     public void AddRangedAttackEffects(DamageAndEffectContainer attackEffects) {
-        float num = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Overcharged)[0];
-        if (num > 0f) {
+        float overcharged = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Overcharged)[0];
+        if (overcharged > 0f) {
             if (attackEffects.debuffs.ContainsKey(StatusHandler.Debuff.Shocked)) {
-                Dictionary<StatusHandler.Debuff, List<float>> debuffs = attackEffects.debuffs;
-                StatusHandler.Debuff debuff = StatusHandler.Debuff.Shocked;
-                List<float> list = debuffs[debuff];
-                list[0] += num / 100f;
+                attackEffects.debuffs[StatusHandler.Debuff.Shocked][0] += overcharged / 100f;
             } else {
                 attackEffects.debuffs.Add(StatusHandler.Debuff.Shocked, new List<float> {
-                    num / 100f,
+                    overcharged / 100f,
                     5f
                 });
             }
@@ -114,10 +104,9 @@ public class SkillTreeEffects {
         if (debuff != StatusHandler.Debuff.Frozen) {
             return;
         }
-        float[] skillNumbers = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Frostbringer);
-        float num = skillNumbers[1];
-        if (num > 0f) {
-            dwarfCombat.statusHandler.ApplyBuff(StatusHandler.Buff.Shield, 30f, dwarfCombat, dwarfCombat.dwarfStats.intelligence * num / 100f);
+        float frostbringer = SkillTreeManager.Instance.GetSkillNumbers(SkillTree.SkillName.Frostbringer)[1];
+        if (frostbringer > 0f) {
+            dwarfCombat.statusHandler.ApplyBuff(StatusHandler.Buff.Shield, 30f, dwarfCombat, dwarfCombat.dwarfStats.intelligence * frostbringer / 100f);
         }
     }
 }

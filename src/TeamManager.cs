@@ -51,17 +51,17 @@ public class TeamManager : MonoBehaviour
 	/// </summary>
 	private void UpdateTeamCentroid()
 	{
-		float num = 0f;
-		int num2 = 0;
+		float positionSum = 0f;
+		int livingCount = 0;
 		for (int i = 0; i < this.teamMembersCombat.Count; i++)
 		{
 			if (!this.teamMembersCombat[i].dwarfStats.isDead)
 			{
-				num2++;
-				num += this.teamMembersCombat[i].transform.position.x;
+				livingCount++;
+				positionSum += this.teamMembersCombat[i].transform.position.x;
 			}
 		}
-		this._teamCentroid = num / num2;
+		this._teamCentroid = positionSum / livingCount;
 	}
 
 	public float GetTeamCentroid()
@@ -76,17 +76,17 @@ public class TeamManager : MonoBehaviour
 
 	public Dictionary<int, Dictionary<string, int>> GetBattleStats()
 	{
-		Dictionary<int, Dictionary<string, int>> dictionary = new Dictionary<int, Dictionary<string, int>>();
+		Dictionary<int, Dictionary<string, int>> statsById = new Dictionary<int, Dictionary<string, int>>();
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
 			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
 			CombatStats.BattleStats battleStats = dwarfCombat.combatStats.battleStats;
 			// Each total is the sum of its four parts, each truncated to int before adding; for
 			// example 10.7 and 5.6 give 15, not 16.
-			int num = (int)battleStats.damageAutoAttack + (int)battleStats.damageUltimate + (int)battleStats.damageDoT + (int)battleStats.damageReflected;
-			int num2 = (int)battleStats.defenseTaken + (int)battleStats.defenseReduction + (int)battleStats.defenseDodged + (int)battleStats.defenseBlocked;
-			int num3 = (int)battleStats.supportHealAutoAttack + (int)battleStats.supportHealUltimate + (int)battleStats.supportShield + (int)battleStats.supportRegeneration;
-			dictionary[dwarfStats.id] = new Dictionary<string, int>
+			int damageDealt = (int)battleStats.damageAutoAttack + (int)battleStats.damageUltimate + (int)battleStats.damageDoT + (int)battleStats.damageReflected;
+			int damageReceived = (int)battleStats.defenseTaken + (int)battleStats.defenseReduction + (int)battleStats.defenseDodged + (int)battleStats.defenseBlocked;
+			int healDone = (int)battleStats.supportHealAutoAttack + (int)battleStats.supportHealUltimate + (int)battleStats.supportShield + (int)battleStats.supportRegeneration;
+			statsById[dwarfStats.id] = new Dictionary<string, int>
 			{
 				{
 					"kills",
@@ -94,15 +94,15 @@ public class TeamManager : MonoBehaviour
 				},
 				{
 					"damageDealt",
-					num
+					damageDealt
 				},
 				{
 					"damageReceived",
-					num2
+					damageReceived
 				},
 				{
 					"healDone",
-					num3
+					healDone
 				},
 				{
 					"damageAutoAttack",
@@ -156,13 +156,13 @@ public class TeamManager : MonoBehaviour
 			// Each special item used adds a key with value 1 beside the fixed stat keys; an item
 			// whose name matches a stat key, or that appears twice in the list, would make Add
 			// throw.
-			foreach (string text in dwarfStats.specialItemsUsed)
+			foreach (string itemName in dwarfStats.specialItemsUsed)
 			{
-				Debug.Log("Special Item used: " + text);
-				dictionary[dwarfStats.id].Add(text, 1);
+				Debug.Log("Special Item used: " + itemName);
+				statsById[dwarfStats.id].Add(itemName, 1);
 			}
 		}
-		return dictionary;
+		return statsById;
 	}
 
 	public void SignalNewMember(DwarfCombat dwarfCombat)
@@ -176,11 +176,11 @@ public class TeamManager : MonoBehaviour
 			this.aliveCounter.text = this._numMembers.ToString();
 			this.UpdateTeamCentroid();
 		}
-		int count = MainManager.Instance.enemyOrcs.Count;
-		int count2 = MainManager.Instance.enemyTrolls.Count;
-		int count3 = MainManager.Instance.enemyDragons.Count;
-		int num = count + count2 + count3;
-		if (!this.IsPlayer && this._numMembers == num)
+		int orcCount = MainManager.Instance.enemyOrcs.Count;
+		int trollCount = MainManager.Instance.enemyTrolls.Count;
+		int dragonCount = MainManager.Instance.enemyDragons.Count;
+		int enemyCount = orcCount + trollCount + dragonCount;
+		if (!this.IsPlayer && this._numMembers == enemyCount)
 		{
 			this.allMembersReady = true;
 			this.aliveCounter.text = this._numMembers.ToString();
@@ -189,12 +189,12 @@ public class TeamManager : MonoBehaviour
 
 	public float GetCurrentTeamHealth()
 	{
-		float num = 0f;
+		float teamHealth = 0f;
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
-			num += dwarfCombat.dwarfStats.getCurrentHealth();
+			teamHealth += dwarfCombat.dwarfStats.getCurrentHealth();
 		}
-		return num;
+		return teamHealth;
 	}
 
 	/// <summary>
@@ -208,34 +208,34 @@ public class TeamManager : MonoBehaviour
 
 	public void HealingRain(DwarfCombat healerDwarf)
 	{
-		// The flag records that no ally was burning, so the first target was simply the weakest
+		// noneBurning records that no ally was burning, so the first target was simply the weakest
 		// ally.
-		bool flag = false;
-		DwarfCombat dwarfCombat = this.FindLowestHealthAlly(true, false);
-		if (dwarfCombat == null)
+		bool noneBurning = false;
+		DwarfCombat firstTarget = this.FindLowestHealthAlly(true, false);
+		if (firstTarget == null)
 		{
-			flag = true;
-			dwarfCombat = this.FindLowestHealthAlly(false, false);
+			noneBurning = true;
+			firstTarget = this.FindLowestHealthAlly(false, false);
 		}
-		dwarfCombat.HealingRain(healerDwarf);
+		firstTarget.HealingRain(healerDwarf);
 		// The second heal again prefers a burning ally. If none is burning and the first target
 		// was the weakest overall, the next-weakest is used instead so the same ally is not healed
 		// twice.
-		DwarfCombat dwarfCombat2 = this.FindLowestHealthAlly(true, false);
-		if (dwarfCombat2 == null)
+		DwarfCombat secondTarget = this.FindLowestHealthAlly(true, false);
+		if (secondTarget == null)
 		{
-			if (flag)
+			if (noneBurning)
 			{
-				dwarfCombat2 = this.FindSecondLowestHealthAlly(dwarfCombat);
+				secondTarget = this.FindSecondLowestHealthAlly(firstTarget);
 			}
 			else
 			{
-				dwarfCombat2 = this.FindLowestHealthAlly(false, false);
+				secondTarget = this.FindLowestHealthAlly(false, false);
 			}
 		}
-		if (dwarfCombat2 != null)
+		if (secondTarget != null)
 		{
-			dwarfCombat2.HealingRain(healerDwarf);
+			secondTarget.HealingRain(healerDwarf);
 		}
 	}
 
@@ -247,10 +247,10 @@ public class TeamManager : MonoBehaviour
 		// health; the health shown is taken before the heal.
 		if (this.IsPlayer && dwarfCombat.dwarfStats.getHealthPerc() < 0.25f)
 		{
-			int num = (int)dwarfCombat.dwarfStats.getCurrentHealth();
+			int healthBefore = (int)dwarfCombat.dwarfStats.getCurrentHealth();
 			int index = UnityEngine.Random.Range(0, DwarfDatabase.HealingMessages.Count);
 			this.ArchAngelFigurine(healerDwarf);
-			BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.HealingMessages[index], dwarfStats.dwarfName, dwarfCombat.dwarfStats.dwarfName, num), Color.green, 0);
+			BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.HealingMessages[index], dwarfStats.dwarfName, dwarfCombat.dwarfStats.dwarfName, healthBefore), Color.green, 0);
 		}
 		dwarfCombat.Stossgebet(healerDwarf);
 	}
@@ -287,20 +287,20 @@ public class TeamManager : MonoBehaviour
 				{
 					if (dwarfCombat.LastPrayer())
 					{
-						float num = lowHealthDwarf.dwarfStats.getMaxHealth() - lowHealthDwarf.dwarfStats.getCurrentHealth();
+						float missingHealth = lowHealthDwarf.dwarfStats.getMaxHealth() - lowHealthDwarf.dwarfStats.getCurrentHealth();
 						lowHealthDwarf.statusHandler.RemoveAllDebuffs();
-						lowHealthDwarf.ReceiveHealing(num, false, dwarfCombat, "ultimate");
+						lowHealthDwarf.ReceiveHealing(missingHealth, false, dwarfCombat, "ultimate");
 						lowHealthDwarf.Flash(Color.green);
 						Vector2 position = lowHealthDwarf.transform.position;
-						GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/SpecialEffect") as GameObject, position, Quaternion.identity);
-						SpecialEffectBehavior component = gameObject.GetComponent<SpecialEffectBehavior>();
-						component.transform.parent = lowHealthDwarf.transform;
-						component.specialEffectName = "last_prayer";
-						component.fadeTime = 1.2f;
+						GameObject effectObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/SpecialEffect") as GameObject, position, Quaternion.identity);
+						SpecialEffectBehavior specialEffect = effectObject.GetComponent<SpecialEffectBehavior>();
+						specialEffect.transform.parent = lowHealthDwarf.transform;
+						specialEffect.specialEffectName = "last_prayer";
+						specialEffect.fadeTime = 1.2f;
 						// Enemy effects are mirrored because the enemy faces the other way.
 						if (!this.IsPlayer)
 						{
-							component.GetComponent<SpriteRenderer>().flipX = true;
+							specialEffect.GetComponent<SpriteRenderer>().flipX = true;
 						}
 						int index = UnityEngine.Random.Range(0, DwarfDatabase.LastPrayerMessages.Count);
 						this.ArchAngelFigurine(dwarfCombat);
@@ -320,10 +320,10 @@ public class TeamManager : MonoBehaviour
 	public DwarfCombat FindFrontline(bool grounded)
 	{
 		DwarfCombat result = null;
-		float num = 100000f;
+		float frontX = 100000f;
 		if (this.IsPlayer)
 		{
-			num *= -1f;
+			frontX *= -1f;
 		}
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
@@ -331,17 +331,17 @@ public class TeamManager : MonoBehaviour
 			{
 				if (this.IsPlayer)
 				{
-					if ((!grounded || dwarfCombat.IsGrounded()) && dwarfCombat.transform.position.x > num)
+					if ((!grounded || dwarfCombat.IsGrounded()) && dwarfCombat.transform.position.x > frontX)
 					{
-						num = dwarfCombat.transform.position.x;
+						frontX = dwarfCombat.transform.position.x;
 						result = dwarfCombat;
 					}
 				}
 				else if (!grounded || dwarfCombat.IsGrounded())
 				{
-					if (dwarfCombat.transform.position.x < num)
+					if (dwarfCombat.transform.position.x < frontX)
 					{
-						num = dwarfCombat.transform.position.x;
+						frontX = dwarfCombat.transform.position.x;
 						result = dwarfCombat;
 					}
 				}
@@ -360,10 +360,10 @@ public class TeamManager : MonoBehaviour
 	public DwarfCombat FindBackline(bool grounded = false)
 	{
 		DwarfCombat result = null;
-		float num = -100000f;
+		float backX = -100000f;
 		if (this.IsPlayer)
 		{
-			num *= -1f;
+			backX *= -1f;
 		}
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
@@ -371,17 +371,17 @@ public class TeamManager : MonoBehaviour
 			{
 				if (this.IsPlayer)
 				{
-					if ((!grounded || dwarfCombat.IsGrounded()) && dwarfCombat.transform.position.x < num)
+					if ((!grounded || dwarfCombat.IsGrounded()) && dwarfCombat.transform.position.x < backX)
 					{
-						num = dwarfCombat.transform.position.x;
+						backX = dwarfCombat.transform.position.x;
 						result = dwarfCombat;
 					}
 				}
 				else if (!grounded || dwarfCombat.IsGrounded())
 				{
-					if (dwarfCombat.transform.position.x > num)
+					if (dwarfCombat.transform.position.x > backX)
 					{
-						num = dwarfCombat.transform.position.x;
+						backX = dwarfCombat.transform.position.x;
 						result = dwarfCombat;
 					}
 				}
@@ -400,20 +400,20 @@ public class TeamManager : MonoBehaviour
 	/// </summary>
 	public DwarfCombat FindLowestHealthAlly(bool burn, bool ranged = false)
 	{
-		float num = 1.01f;
+		float lowestHealthPerc = 1.01f;
 		DwarfCombat result = null;
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
 			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
-			bool flag = dwarfCombat.statusHandler.HasDebuff(StatusHandler.Debuff.Burning);
+			bool isBurning = dwarfCombat.statusHandler.HasDebuff(StatusHandler.Debuff.Burning);
 			// The non-short-circuit | means a burning check is also made for allies that are dead.
-			if (!dwarfStats.isDead && !burn | flag)
+			if (!dwarfStats.isDead && !burn | isBurning)
 			{
 				if (!ranged || dwarfCombat.IsRanged())
 				{
-					if (dwarfStats.getHealthPerc() < num)
+					if (dwarfStats.getHealthPerc() < lowestHealthPerc)
 					{
-						num = dwarfStats.getHealthPerc();
+						lowestHealthPerc = dwarfStats.getHealthPerc();
 						result = dwarfCombat;
 					}
 				}
@@ -424,32 +424,32 @@ public class TeamManager : MonoBehaviour
 
 	public List<DwarfCombat> FindAlliesWithDebuff(StatusHandler.Debuff debuff)
 	{
-		List<DwarfCombat> list = new List<DwarfCombat>();
+		List<DwarfCombat> allies = new List<DwarfCombat>();
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
 			if (dwarfCombat.statusHandler.HasDebuff(debuff))
 			{
-				list.Add(dwarfCombat);
+				allies.Add(dwarfCombat);
 			}
 		}
-		return list;
+		return allies;
 	}
 
 	public DwarfCombat FindLowestMaxHealthAlly(bool shielded = false)
 	{
-		float num = 100000f;
+		float lowestMaxHealth = 100000f;
 		DwarfCombat result = null;
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
 			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
-			bool flag = dwarfCombat.statusHandler.HasBuff(StatusHandler.Buff.Shield);
+			bool isShielded = dwarfCombat.statusHandler.HasBuff(StatusHandler.Buff.Shield);
 			if (!dwarfStats.isDead)
 			{
-				if (!shielded || !flag)
+				if (!shielded || !isShielded)
 				{
-					if (dwarfStats.getMaxHealth() < num)
+					if (dwarfStats.getMaxHealth() < lowestMaxHealth)
 					{
-						num = dwarfStats.getMaxHealth();
+						lowestMaxHealth = dwarfStats.getMaxHealth();
 						result = dwarfCombat;
 					}
 				}
@@ -460,34 +460,34 @@ public class TeamManager : MonoBehaviour
 
 	public DwarfCombat FindThunderTarget()
 	{
-		float num = 1.01f;
-		DwarfCombat dwarfCombat = null;
-		foreach (DwarfCombat dwarfCombat2 in this.teamMembersCombat)
+		float lowestHealthPerc = 1.01f;
+		DwarfCombat target = null;
+		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
-			DwarfStats dwarfStats = dwarfCombat2.dwarfStats;
-			if (!dwarfStats.isDead && dwarfCombat2.dwarfStats.specialItems.Contains("Lightning Rod") && dwarfStats.getHealthPerc() < num)
+			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
+			if (!dwarfStats.isDead && dwarfCombat.dwarfStats.specialItems.Contains("Lightning Rod") && dwarfStats.getHealthPerc() < lowestHealthPerc)
 			{
-				num = dwarfStats.getHealthPerc();
-				dwarfCombat = dwarfCombat2;
+				lowestHealthPerc = dwarfStats.getHealthPerc();
+				target = dwarfCombat;
 			}
 		}
-		if (dwarfCombat != null)
+		if (target != null)
 		{
-			return dwarfCombat;
+			return target;
 		}
 		// With no living Lightning Rod holder, the weakest ranged ally is used, then the weakest
 		// of all.
-		dwarfCombat = this.FindLowestHealthAlly(false, true);
-		if (dwarfCombat == null)
+		target = this.FindLowestHealthAlly(false, true);
+		if (target == null)
 		{
-			dwarfCombat = this.FindLowestHealthAlly(false, false);
+			target = this.FindLowestHealthAlly(false, false);
 		}
-		return dwarfCombat;
+		return target;
 	}
 
 	public DwarfCombat FindSecondLowestHealthAlly(DwarfCombat lowestAlly)
 	{
-		float num = 1.01f;
+		float lowestHealthPerc = 1.01f;
 		DwarfCombat result = null;
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
@@ -496,9 +496,9 @@ public class TeamManager : MonoBehaviour
 				DwarfStats dwarfStats = dwarfCombat.dwarfStats;
 				if (!dwarfStats.isDead)
 				{
-					if (dwarfStats.getHealthPerc() < num)
+					if (dwarfStats.getHealthPerc() < lowestHealthPerc)
 					{
-						num = dwarfStats.getHealthPerc();
+						lowestHealthPerc = dwarfStats.getHealthPerc();
 						result = dwarfCombat;
 					}
 				}
@@ -514,14 +514,14 @@ public class TeamManager : MonoBehaviour
 	/// </summary>
 	public DwarfCombat FindThunderstormTarget(DwarfCombat caster, bool ranged = false, bool lightningRod = false)
 	{
-		List<int> list = new List<int>();
-		List<int> list2 = new List<int>();
+		List<int> candidateIds = new List<int>();
+		List<int> rodHolderIds = new List<int>();
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
 			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
 			if (lightningRod && !dwarfStats.isDead && dwarfCombat.dwarfStats.specialItems.Contains("Lightning Rod"))
 			{
-				list2.Add(dwarfStats.id);
+				rodHolderIds.Add(dwarfStats.id);
 			}
 			if (!dwarfStats.isDead)
 			{
@@ -529,21 +529,21 @@ public class TeamManager : MonoBehaviour
 				{
 					if (Mathf.Abs(dwarfCombat.transform.position.x - caster.transform.position.x) <= 3.5f)
 					{
-						list.Add(dwarfStats.id);
+						candidateIds.Add(dwarfStats.id);
 					}
 				}
 			}
 		}
-		if (lightningRod && list2.Count > 0)
+		if (lightningRod && rodHolderIds.Count > 0)
 		{
-			list = list2;
+			candidateIds = rodHolderIds;
 		}
-		if (list.Count == 0)
+		if (candidateIds.Count == 0)
 		{
 			return null;
 		}
-		int index = UnityEngine.Random.Range(0, list.Count);
-		int randID = list[index];
+		int index = UnityEngine.Random.Range(0, candidateIds.Count);
+		int randID = candidateIds[index];
 		// Ids stand in for members; if two members shared an id, Find would always return the
 		// first.
 		return this.teamMembersCombat.Find((DwarfCombat member) => member.dwarfStats.id == randID);
@@ -554,8 +554,8 @@ public class TeamManager : MonoBehaviour
 	/// </summary>
 	public DwarfCombat FindEmberTarget(DwarfCombat caster)
 	{
-		List<int> list = new List<int>();
-		List<int> list2 = new List<int>();
+		List<int> candidateIds = new List<int>();
+		List<int> notBurningIds = new List<int>();
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
 			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
@@ -563,30 +563,30 @@ public class TeamManager : MonoBehaviour
 			{
 				if (Mathf.Abs(dwarfCombat.transform.position.x - caster.transform.position.x) <= 5f)
 				{
-					list.Add(dwarfStats.id);
+					candidateIds.Add(dwarfStats.id);
 					if (!dwarfCombat.statusHandler.HasDebuff(StatusHandler.Debuff.Burning))
 					{
-						list2.Add(dwarfStats.id);
+						notBurningIds.Add(dwarfStats.id);
 					}
 				}
 			}
 		}
-		if (list.Count == 0)
+		if (candidateIds.Count == 0)
 		{
 			return null;
 		}
-		if (list2.Count > 0)
+		if (notBurningIds.Count > 0)
 		{
-			list = list2;
+			candidateIds = notBurningIds;
 		}
-		int index = UnityEngine.Random.Range(0, list.Count);
-		int randID = list[index];
+		int index = UnityEngine.Random.Range(0, candidateIds.Count);
+		int randID = candidateIds[index];
 		return this.teamMembersCombat.Find((DwarfCombat member) => member.dwarfStats.id == randID);
 	}
 
 	public DwarfCombat FindRandomTarget(DwarfCombat caster)
 	{
-		List<int> list = new List<int>();
+		List<int> candidateIds = new List<int>();
 		foreach (DwarfCombat dwarfCombat in this.teamMembersCombat)
 		{
 			DwarfStats dwarfStats = dwarfCombat.dwarfStats;
@@ -594,16 +594,16 @@ public class TeamManager : MonoBehaviour
 			{
 				if (Mathf.Abs(dwarfCombat.transform.position.x - caster.transform.position.x) <= 8f)
 				{
-					list.Add(dwarfStats.id);
+					candidateIds.Add(dwarfStats.id);
 				}
 			}
 		}
-		if (list.Count == 0)
+		if (candidateIds.Count == 0)
 		{
 			return null;
 		}
-		int index = UnityEngine.Random.Range(0, list.Count);
-		int randID = list[index];
+		int index = UnityEngine.Random.Range(0, candidateIds.Count);
+		int randID = candidateIds[index];
 		return this.teamMembersCombat.Find((DwarfCombat member) => member.dwarfStats.id == randID);
 	}
 
@@ -616,24 +616,24 @@ public class TeamManager : MonoBehaviour
 	{
 		this._numMembers--;
 		this.aliveCounter.text = this._numMembers.ToString();
-		DwarfStats dwarfStats = defenderCombat.dwarfStats;
-		DwarfStats dwarfStats2 = attackerCombat.dwarfStats;
+		DwarfStats defenderStats = defenderCombat.dwarfStats;
+		DwarfStats attackerStats = attackerCombat.dwarfStats;
 		attackerCombat.combatStats.battleStats.killCount++;
 		int killCount = attackerCombat.combatStats.battleStats.killCount;
 		if (this.IsPlayer)
 		{
-			MainManager.Instance.SetPlayerDwarfHasFallen(dwarfStats.id);
+			MainManager.Instance.SetPlayerDwarfHasFallen(defenderStats.id);
 			int index = UnityEngine.Random.Range(0, DwarfDatabase.DwarfHasFallenMessages.Count);
 			BattleManager.Instance.BulletTime(0.25f);
-			BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.DwarfHasFallenMessages[index], dwarfStats.dwarfName), Color.red, 10);
+			BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.DwarfHasFallenMessages[index], defenderStats.dwarfName), Color.red, 10);
 		}
 		else
 		{
-			this.totalBounty += dwarfStats.bounty;
+			this.totalBounty += defenderStats.bounty;
 			if (killCount >= 3)
 			{
-				int index2 = UnityEngine.Random.Range(0, DwarfDatabase.KillingSpreeMessages.Count);
-				BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.KillingSpreeMessages[index2], dwarfStats2.dwarfName, killCount), Color.white, 0);
+				int index = UnityEngine.Random.Range(0, DwarfDatabase.KillingSpreeMessages.Count);
+				BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.KillingSpreeMessages[index], attackerStats.dwarfName, killCount), Color.white, 0);
 			}
 		}
 		if (this._numMembers == 0)
