@@ -90,15 +90,7 @@ public class BattleManager : MonoBehaviour
 		_localizedStrings.Add("time", LocalizationManager.Instance.GetLocalizedString("Battlefield", "time"));
 		_localizedStrings.Add("speed", LocalizationManager.Instance.GetLocalizedString("Battlefield", "speed"));
 		int index = UnityEngine.Random.Range(0, DwarfDatabase.FleeMessages.Count);
-		string s = DwarfDatabase.FleeMessages[index];
-		BattleManager battleManager = this;
-		List<string> list = new List<string>();
-		list.Add(s);
-		list.Add("3");
-		list.Add("2");
-		list.Add("1");
-		list.Add("0");
-		battleManager._retreatAnnouncements = list;
+		_retreatAnnouncements = new List<string> { DwarfDatabase.FleeMessages[index], "3", "2", "1", "0" };
 		_frontlineTimer = Time.time + 1f;
 		if (MainManager.Instance.GetBiome() == MainManager.Biome.Glacier)
 		{
@@ -210,12 +202,12 @@ public class BattleManager : MonoBehaviour
 		Time.timeScale = 1f;
 		SaveDataManager.Instance.playerSettings.battleSpeed = _battleSpeed;
 		SaveDataManager.Instance.SavePlayerSettings();
-		float num = Time.time - _battleTime;
-		Debug.Log("Battle duration: " + num);
+		float battleDuration = Time.time - _battleTime;
+		Debug.Log("Battle duration: " + battleDuration);
 		MainManager.Instance.gold += managerEnemy.totalBounty;
-		int num2 = MainManager.Instance.GetNextBattleExp();
-		MainManager.Instance.lastBattleTime = num;
-		MainManager.Instance.SetLastBattleExp(num2);
+		int battleExp = MainManager.Instance.GetNextBattleExp();
+		MainManager.Instance.lastBattleTime = battleDuration;
+		MainManager.Instance.SetLastBattleExp(battleExp);
 		MainManager.Instance.SetBattleStats(managerPlayer.GetBattleStats());
 		MainManager.Instance.SetLoot(_loot);
 		SceneManager.LoadScene(4);
@@ -230,8 +222,7 @@ public class BattleManager : MonoBehaviour
 		Time.timeScale = 1f;
 		SaveDataManager.Instance.playerSettings.battleSpeed = _battleSpeed;
 		SaveDataManager.Instance.SavePlayerSettings();
-		float num = Time.time - _battleTime;
-		MainManager.Instance.lastBattleTime = num;
+		MainManager.Instance.lastBattleTime = Time.time - _battleTime;
 		MainManager.Instance.SetLastBattleExp(0);
 		MainManager.Instance.SetBattleStats(managerPlayer.GetBattleStats());
 		_loot.Clear();
@@ -265,19 +256,19 @@ public class BattleManager : MonoBehaviour
 			}
 			UnityEngine.Object.Destroy(_lastAnnouncement.gameObject);
 		}
-		BattleAnnouncement component = UnityEngine.Object.Instantiate(battleAnnouncement, Vector3.zero, Quaternion.identity).GetComponent<BattleAnnouncement>();
+		BattleAnnouncement announcement = UnityEngine.Object.Instantiate(battleAnnouncement, Vector3.zero, Quaternion.identity).GetComponent<BattleAnnouncement>();
 		// Priorities above 100 also scale the text: for example, 150 becomes "<size=150%>".
 		if (priority > 100)
 		{
 			string formatString = "<size=" + priority + "%>";
-			component.SetupAnnouncement(displayText, textColor, formatString);
+			announcement.SetupAnnouncement(displayText, textColor, formatString);
 		}
 		else
 		{
-			component.SetupAnnouncement(displayText, textColor);
+			announcement.SetupAnnouncement(displayText, textColor);
 		}
-		component.priority = priority;
-		_lastAnnouncement = component;
+		announcement.priority = priority;
+		_lastAnnouncement = announcement;
 		_announcementTime = Time.time;
 	}
 
@@ -416,11 +407,11 @@ public class BattleManager : MonoBehaviour
 	private void UpdateUI()
 	{
 		_currentBattleTime = Time.time - _battleTime;
-		int num = Mathf.FloorToInt(_currentBattleTime / 60f);
-		int num2 = Mathf.FloorToInt(_currentBattleTime);
-		num2 %= 60;
+		int minutes = Mathf.FloorToInt(_currentBattleTime / 60f);
+		int seconds = Mathf.FloorToInt(_currentBattleTime);
+		seconds %= 60;
 		// Minutes and zero-padded seconds: 125s shows "2:05".
-		battleTimeText.text = $"{num.ToString()}:{num2.ToString("00")}";
+		battleTimeText.text = $"{minutes.ToString()}:{seconds.ToString("00")}";
 		speedText.text = _speedNumString ?? "";
 	}
 
@@ -445,14 +436,14 @@ public class BattleManager : MonoBehaviour
 			return;
 		}
 		float x = dwarfCombat.transform.position.x;
-		foreach (DwarfCombat teamMembersCombat in managerEnemy.teamMembersCombat)
+		foreach (DwarfCombat enemyCombat in managerEnemy.teamMembersCombat)
 		{
-			if (!teamMembersCombat.dwarfStats.isDead && teamMembersCombat.transform.position.x < x)
+			if (!enemyCombat.dwarfStats.isDead && enemyCombat.transform.position.x < x)
 			{
 				// Enemies that slipped behind the player's front line are pushed forward with a
 				// force scaled by their mass, with half that force upward.
-				float num = 100f * teamMembersCombat.dwarfStats.getMass();
-				teamMembersCombat.ApplyImpact(new Vector2(num, num / 2f));
+				float pushForce = 100f * enemyCombat.dwarfStats.getMass();
+				enemyCombat.ApplyImpact(new Vector2(pushForce, pushForce / 2f));
 				// Resetting the timer to now lets the next physics step check again at once, so
 				// pushes repeat every step while an enemy remains behind the line.
 				_frontlineTimer = Time.time;

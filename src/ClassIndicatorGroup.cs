@@ -39,8 +39,8 @@ public class ClassIndicatorGroup : MonoBehaviour
         List<Dwarf> dwarfs = MainManager.Instance.playerDwarfs;
         foreach (KeyValuePair<string, List<string>> profession in DwarfDatabase.ProfessionAttributes)
         {
-            int num = ClanHelpers.CountClass(dwarfs, profession.Key);
-            if (num != 0)
+            int classCount = ClanHelpers.CountClass(dwarfs, profession.Key);
+            if (classCount != 0)
             {
                 GameObject newClassObject = Instantiate(classIndicatorPrefab);
                 newClassObject.transform.SetParent(this.transform);
@@ -48,7 +48,7 @@ public class ClassIndicatorGroup : MonoBehaviour
                 ClassIndicatorScript newClass = newClassObject.GetComponentInChildren<ClassIndicatorScript>();
                 newClass.symbol.sprite = Resources.Load<Sprite>("Sprites/Skills/" + _classSymbols[profession.Key]);
                 // For example, three Knights display as "x3".
-                newClass.amountText.text = ("x" + num);
+                newClass.amountText.text = ("x" + classCount);
                 newClass.tooltip = _tooltip;
             }
         }

@@ -26,11 +26,11 @@ public class HighscoreTable : MonoBehaviour
 	public void FillLeaderboard(List<SteamManagerDwarves.LeaderboardData> leaderboardData)
 	{
 		string text = "";
-		int num = 0;
-		foreach (SteamManagerDwarves.LeaderboardData leaderboardData2 in leaderboardData)
+		int rowCount = 0;
+		foreach (SteamManagerDwarves.LeaderboardData entry in leaderboardData)
 		{
 			// Rows around the user are coloured by their rank, the others by their place in the list.
-			int place = this._mode == "local" ? leaderboardData2.rank - 1 : num;
+			int place = this._mode == "local" ? entry.rank - 1 : rowCount;
 			if (place == 0)
 			{
 				text += "<color=#c9b037>";
@@ -46,19 +46,19 @@ public class HighscoreTable : MonoBehaviour
 			text = string.Concat(new string[]
 			{
 				text,
-				leaderboardData2.rank.ToString(),
+				entry.rank.ToString(),
 				".<indent=80>",
-				leaderboardData2.username,
+				entry.username,
 				"<indent=350>",
-				leaderboardData2.score.ToString(),
+				entry.score.ToString(),
 				"</indent></indent>\n"
 			});
 			if (place < 3)
 			{
 				text += "</color>";
 			}
-			num++;
-			if (num >= 10)
+			rowCount++;
+			if (rowCount >= 10)
 			{
 				break;
 			}

@@ -56,8 +56,8 @@ public class SaveSlot : MonoBehaviour
 
         // Skill figures come from slot and global data, so they show even when the game data was
         // discarded.
-        int value1 = _slotData.investedSkillPoints;
-        int value2 = SaveDataManager.Instance.globalData.skillPointsBought;
+        int investedSkillPoints = _slotData.investedSkillPoints;
+        int skillPointsBought = SaveDataManager.Instance.globalData.skillPointsBought;
 
         // Load Data
         if (_gameData.level > 1)
@@ -78,7 +78,7 @@ public class SaveSlot : MonoBehaviour
                     $"\n{_localizedStrings["dwarves"]}{_gameData.playerDwarfs.Count}/10";
             }
 
-            skillsButtonText.text = "<color=orange>" + _localizedStrings["skills"] + $" ({value1}/{value2})</color>";
+            skillsButtonText.text = "<color=orange>" + _localizedStrings["skills"] + $" ({investedSkillPoints}/{skillPointsBought})</color>";
         }
         else
         {
@@ -89,7 +89,7 @@ public class SaveSlot : MonoBehaviour
             startButtonText.text = "<color=green>" + _localizedStrings["new clan"] + "</color>";
             modeButtonText.text = "<color=#40c4ffff>" + _localizedStrings[_gameData.clanMode] + "</color>";
             infoText.text = $"{_localizedStrings["deserted battles"]}0\n{_localizedStrings["dwarves"]}0/10";
-            skillsButtonText.text = "<color=#40c4ffff>" + _localizedStrings["skills"] + $" ({value1}/{value2})</color>";
+            skillsButtonText.text = "<color=#40c4ffff>" + _localizedStrings["skills"] + $" ({investedSkillPoints}/{skillPointsBought})</color>";
         }
     }
 

@@ -43,8 +43,8 @@ public class StatusHandler : ScriptableObject {
         foreach (StatusHandler.Debuff key in Enum.GetValues(typeof(StatusHandler.Debuff))) {
             debuffs.Add(key, new StatusHandler.EffectContainer());
         }
-        foreach (StatusHandler.Buff key2 in Enum.GetValues(typeof(StatusHandler.Buff))) {
-            buffs.Add(key2, new StatusHandler.EffectContainer());
+        foreach (StatusHandler.Buff buffKey in Enum.GetValues(typeof(StatusHandler.Buff))) {
+            buffs.Add(buffKey, new StatusHandler.EffectContainer());
         }
     }
 
@@ -124,15 +124,15 @@ public class StatusHandler : ScriptableObject {
     /// Chooses evenly among active debuffs; nothing happens when none are active.
     /// </summary>
     public void RemoveRandomDebuff() {
-        var list = new List<StatusHandler.Debuff>();
+        var activeDebuffs = new List<StatusHandler.Debuff>();
         foreach (StatusHandler.Debuff key in Enum.GetValues(typeof(StatusHandler.Debuff))) {
             if (HasDebuff(key)) {
-                list.Add(key);
+                activeDebuffs.Add(key);
             }
         }
-        if (list.Count > 0) {
-            var index = UnityEngine.Random.Range(0, list.Count);
-            RemoveDebuff(list[index]);
+        if (activeDebuffs.Count > 0) {
+            var index = UnityEngine.Random.Range(0, activeDebuffs.Count);
+            RemoveDebuff(activeDebuffs[index]);
         }
     }
 
@@ -185,18 +185,18 @@ public class StatusHandler : ScriptableObject {
             if (_dwarfCombat.dwarfStats.specialItems.Contains("Burn Immunity")) {
                 return;
             }
-            var num = debuffOrigin.combatStats.GetBurnDamage();
+            var burnDamage = debuffOrigin.combatStats.GetBurnDamage();
             // A burn already running keeps the stronger tick damage and its source, and its timer
             // is only ever lengthened.
             if (HasDebuff(effect)) {
-                if (num > debuffs[effect].tickAmount) {
+                if (burnDamage > debuffs[effect].tickAmount) {
                     debuffs[effect].combatOrigin = debuffOrigin;
-                    debuffs[effect].tickAmount = num;
+                    debuffs[effect].tickAmount = burnDamage;
                 }
             } else {
                 debuffs[effect].combatOrigin = debuffOrigin;
                 debuffs[effect].nextTickTimer = 0f;
-                debuffs[effect].tickAmount = num;
+                debuffs[effect].tickAmount = burnDamage;
             }
             debuffs[effect].tickOccurance = 0.5f;
             if (debuffs[effect].activeTimer < duration) {
@@ -216,8 +216,7 @@ public class StatusHandler : ScriptableObject {
             if (debuffs[effect].numStacks >= 5) {
                 return;
             }
-            var num = debuffOrigin.combatStats.GetPoisonDamage();
-            debuffs[effect].tickAmount += num;
+            debuffs[effect].tickAmount += debuffOrigin.combatStats.GetPoisonDamage();
             debuffs[effect].numStacks++;
             _bodyAnimator.Poison(debuffs[effect].numStacks);
             return;
@@ -256,9 +255,9 @@ public class StatusHandler : ScriptableObject {
             if (debuffs[effect].effectAnimation != null) {
                 UnityEngine.Object.Destroy(debuffs[effect].effectAnimation.gameObject);
             }
-            // Fear visual size grows by stack: one stack gives 0.4 and the cap of five gives 1.0.
-            var num2 = 0.25f + debuffs[effect].numStacks * 0.15f;
-            debuffs[effect].effectAnimation = _bodyAnimator.StartEffectAnimation("drain", duration, num2);
+            // Fear visual alpha grows by stack: one stack gives 0.4 and the cap of five gives 1.0.
+            var alpha = 0.25f + debuffs[effect].numStacks * 0.15f;
+            debuffs[effect].effectAnimation = _bodyAnimator.StartEffectAnimation("drain", duration, alpha);
         }
         if (effect == StatusHandler.Debuff.FrozenTomb) {
             if (debuffs[effect].effectAnimation != null) {
@@ -383,12 +382,12 @@ public class StatusHandler : ScriptableObject {
     /// shield's caster.
     /// </summary>
     public float ApplyDamageToShield(float dmg) {
-        var num = buffs[StatusHandler.Buff.Shield].quantity - dmg;
-        if (num <= 0f) {
+        var shieldLeft = buffs[StatusHandler.Buff.Shield].quantity - dmg;
+        if (shieldLeft <= 0f) {
             buffs[StatusHandler.Buff.Shield].combatOrigin.combatStats.battleStats.supportShield += buffs[StatusHandler.Buff.Shield].quantity;
             RemoveBuff(StatusHandler.Buff.Shield);
             // Example: a shield of 10 hit for 15 credits 10, is removed and returns 5.
-            return -1f * num;
+            return -1f * shieldLeft;
         }
         buffs[StatusHandler.Buff.Shield].combatOrigin.combatStats.battleStats.supportShield += dmg;
         buffs[StatusHandler.Buff.Shield].quantity -= dmg;

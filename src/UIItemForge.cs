@@ -196,26 +196,26 @@ public class UIItemForge : MonoBehaviour
     {
         // Maps rarity to a stat value from 1 for good to 5 for mythic; unlisted rarities such as
         // normal send 1.
-        int num = 1;
+        int rarityLevel = 1;
         switch (rarity)
         {
             case "good":
-                num = 1;
+                rarityLevel = 1;
                 break;
             case "rare":
-                num = 2;
+                rarityLevel = 2;
                 break;
             case "epic":
-                num = 3;
+                rarityLevel = 3;
                 break;
             case "legendary":
-                num = 4;
+                rarityLevel = 4;
                 break;
             case "mythic":
-                num = 5;
+                rarityLevel = 5;
                 break;
         }
-        SteamManagerDwarves.UpdateSteamStats("forgeRarity", num);
+        SteamManagerDwarves.UpdateSteamStats("forgeRarity", rarityLevel);
     }
 
     /// <summary>
