@@ -96,18 +96,17 @@ public class HighscoreTable : MonoBehaviour
 		this.buttonGlobalText.color = Color.white;
 		this.buttonLocalText.color = Color.white;
 		this.buttonFriendsText.color = Color.white;
-		string mode = this._mode;
-		if (mode == "global")
+		if (this._mode == "global")
 		{
 			this.buttonGlobalText.color = Color.green;
 			return;
 		}
-		if (mode == "local")
+		if (this._mode == "local")
 		{
 			this.buttonLocalText.color = Color.green;
 			return;
 		}
-		if (!(mode == "friends"))
+		if (this._mode != "friends")
 		{
 			return;
 		}
@@ -145,18 +144,17 @@ public class HighscoreTable : MonoBehaviour
 	{
 		this.highscoreTitle.text = LocalizationManager.Instance.GetLocalizedString("Main Menu", this.titles[this._leaderboardID]);
 		this.highscoreText.text = SaveDataManager.Instance.LoadLeaderboard(this._leaderboardID);
-		string mode = this._mode;
-		if (mode == "global")
+		if (this._mode == "global")
 		{
 			this.GlobalButton();
 			return;
 		}
-		if (mode == "local")
+		if (this._mode == "local")
 		{
 			this.LocalButton();
 			return;
 		}
-		if (!(mode == "friends"))
+		if (this._mode != "friends")
 		{
 			return;
 		}
