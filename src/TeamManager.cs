@@ -241,18 +241,18 @@ public class TeamManager : MonoBehaviour
 
 	public void Stossgebet(DwarfCombat healerDwarf)
 	{
-		DwarfCombat dwarfCombat = this.FindLowestHealthAlly(false, false);
-		DwarfStats dwarfStats = healerDwarf.dwarfStats;
+		DwarfCombat target = this.FindLowestHealthAlly(false, false);
+		DwarfStats healerStats = healerDwarf.dwarfStats;
 		// The announcement only appears on the player side and only when the target is below 25%
 		// health; the health shown is taken before the heal.
-		if (this.IsPlayer && dwarfCombat.dwarfStats.getHealthPerc() < 0.25f)
+		if (this.IsPlayer && target.dwarfStats.getHealthPerc() < 0.25f)
 		{
-			int healthBefore = (int)dwarfCombat.dwarfStats.getCurrentHealth();
+			int healthBefore = (int)target.dwarfStats.getCurrentHealth();
 			int index = UnityEngine.Random.Range(0, DwarfDatabase.HealingMessages.Count);
 			this.ArchAngelFigurine(healerDwarf);
-			BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.HealingMessages[index], dwarfStats.dwarfName, dwarfCombat.dwarfStats.dwarfName, healthBefore), Color.green, 0);
+			BattleManager.Instance.DisplayAnnouncement(string.Format(DwarfDatabase.HealingMessages[index], healerStats.dwarfName, target.dwarfStats.dwarfName, healthBefore), Color.green, 0);
 		}
-		dwarfCombat.Stossgebet(healerDwarf);
+		target.Stossgebet(healerDwarf);
 	}
 
 	public void HealAll(DwarfCombat healerDwarf, float amount)
